@@ -1,0 +1,14 @@
+using UnityEngine;
+using Tack.Main;
+
+namespace Lanlemex
+{
+    public class PlayerLogic : MonoBehaviour
+    {
+        public static int getPlayerId()
+        {
+            // Always 1.
+            return 1;
+        }
+    }
+}
