@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tack.Main;
 
 namespace Lanlemex
 {

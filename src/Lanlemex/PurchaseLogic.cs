@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tack.Main;
 using System;
 using UnityEngine.Purchasing;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UI = UnityEngine.UI;
-using Solrelio;
 using Lanlemex.UIModule;
 
 namespace Lanlemex

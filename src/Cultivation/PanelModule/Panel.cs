@@ -10,13 +10,18 @@ namespace Cultivation.PanelModule
 		public PanelData panelData;
 		private IPanelEvent panelEventComponent;
 
+		void Awake()
+		{
+			this.panelEventComponent = this.GetComponent<IPanelEvent>();
+		}
+
 		public void open()
 		{
 		}
 
 
 		/// <summary>
-		/// Forwards to the event component, which must be assigned before this is called.
+		/// Forwards to the event component on the panel's own GameObject.
 		/// </summary>
 		public void execute(GameObject meeple)
 		{

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Lanlemex.GameModule
 {
-	using GameBalanceLogic = Lanlemex.Math.GameBalanceLogic;
+	using GameBalanceLogic = Lanlemex.GameBalanceLogic;
 
 	public class GameManager : MonoBehaviour
 	{

@@ -22,7 +22,7 @@ namespace Lanlemex.UIModule
         }
         public enum BUTTON_TYPE
         {
-            OK,CANCEL,DOWNLOAD,RETRY,NEXT,TWEET,SHARE,MOVIE,REVIEW,PRIVACY,TOS,MAIL
+            OK,CANCEL,DOWNLOAD,RETRY,NEXT,TWEET,SHARE,MOVIE,REVIEW,PRIVACY,TOS,MAIL,YES
         }
 
         public GameObject prefab;

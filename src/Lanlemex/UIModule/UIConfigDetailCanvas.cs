@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Lanlemex;
 using Lanlemex.GameModule;
 using DG.Tweening;
-using Lanlemex.BattleModule;
 using System.Linq;
 
 namespace Lanlemex.UIModule

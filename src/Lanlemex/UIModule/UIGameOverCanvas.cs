@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Lanlemex.GameModule;
-using Lanlemex.BattleModule;
 using System.Linq;
 
 namespace Lanlemex.UIModule

@@ -31,7 +31,7 @@ namespace Lanlemex.UIModule {
 
 
 		void render () {
-			getCountLabel.text = AssemblyCSharp.ManagerBase<AssemblyCSharp.DatabaseManager>.i.gameData.gift_coin.ToString();
+			getCountLabel.text = ManagerBase<DatabaseManager>.i.gameData.gift_coin.ToString();
 		}
 
 
@@ -104,7 +104,7 @@ namespace Lanlemex.UIModule {
         /// </summary>
         void receiveGift () {
 
-            int gift_count = AssemblyCSharp.ManagerBase<AssemblyCSharp.DatabaseManager>.i.gameData.gift_coin;
+            int gift_count = ManagerBase<DatabaseManager>.i.gameData.gift_coin;
             // Zero or the -1 spent marker adds nothing, so a repeat tap does not pay again.
             if (gift_count > 0) {
                 FindObjectOfType<PointModel>().attachPoint(gift_count);
@@ -112,8 +112,8 @@ namespace Lanlemex.UIModule {
 
             // Set to -1 even when nothing was paid; save straight after so the payout cannot be
             // claimed again after a restart.
-            AssemblyCSharp.ManagerBase<AssemblyCSharp.DatabaseManager>.i.gameData.gift_coin = -1;
-            AssemblyCSharp.ManagerBase<AssemblyCSharp.DatabaseManager>.i.saveForGame ();
+            ManagerBase<DatabaseManager>.i.gameData.gift_coin = -1;
+            ManagerBase<DatabaseManager>.i.saveForGame ();
         }
 	}
 }

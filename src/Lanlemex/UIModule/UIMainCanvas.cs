@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Tack.Scripting;
 using Tack;
-using Com.Evsator.Scripting;
 using System.Linq;
 using SocialConnector;
 using Lanlemex.GameModule;

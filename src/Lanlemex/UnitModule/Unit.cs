@@ -133,7 +133,7 @@ public class Unit : MonoBehaviour {
             }
 
             // 地形へ上書きできるかチェック
-            if (near.GetComponent<Hex> ().getHexData ().hexType != HexType.None) {
+            if (near.GetComponent<Hex> ().getHexData ().hexType != HexType.NONE) {
                 nearHexObjectList = new List<GameObject> ();
                 break;
             }
@@ -255,7 +255,7 @@ public class Unit : MonoBehaviour {
 
             try {
 
-                if (unitData.status == UnitStatus.OPEN) {
+                if (unitData.status == UnitData.Status.OPENED) {
 
                     if (type == GestureManager.TYPE.HOLD) {
                         if (unitData.canMove) {

@@ -103,7 +103,7 @@ namespace Solrelio.HexModule
       underRenderer.color = c;
 
       // Closed hexes show only blank ground; every other status gets the full art.
-      if (this.gameObject.GetComponent<Hex>().hexData.open_status == OpenStatus.Closed)
+      if (this.gameObject.GetComponent<Hex>().hexData.open_status == HexOpenStatus.CLOSE)
       {
         this.renderClosedSprite();
       }

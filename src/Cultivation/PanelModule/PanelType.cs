@@ -1,0 +1,10 @@
+namespace Cultivation.PanelModule
+{
+	/// <summary>
+	/// Kind of a map panel.
+	/// </summary>
+	public enum PanelType
+	{
+		NONE,
+	}
+}

@@ -1,0 +1,61 @@
+// Stands in for the engine's ads library (UnityEngine.Advertisements), as src/ObroLin/UnityAdsWrapper.cs calls it
+// (called members only). An ad is always ready and a shown ad finishes: nothing is displayed; the show is
+// recorded and printed ("[ads] show <placement>") and options.resultCallback(ShowResult.Finished) follows on
+// the next frame, so reward paths run.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
+
+        /// <summary>The placements shown, in order (null placement: "default"). Cleared by Engine.Reset.</summary>
+        public static readonly List<string> Shown = new List<string>();
+
+        static Advertisement()
+        {
+            Engine.Ticked += Tick;
+            Engine.Resetting += () => { queue.Clear(); Shown.Clear(); isInitialized = false; };
+        }
+
+        public static bool isSupported => true;
+        public static bool isInitialized { get; private set; }
+
+        public static void Initialize(string gameId, bool testMode = false) => isInitialized = true;
+
+        public static bool IsReady(string placementId = null) => true;
+
+        public static void Show(string placementId, ShowOptions showOptions)
+        {
+            string placement = placementId ?? "default";
+            Shown.Add(placement);
+            Console.Out.WriteLine("[ads] show " + placement);
+            var callback = showOptions?.resultCallback;
+            if (callback != null) queue.Add((Time.frameCount, () => callback(ShowResult.Finished)));
+        }
+
+        /// <summary>Answers the shows of earlier frames.</summary>
+        static void Tick(float dt)
+        {
+            var due = queue.FindAll(q => q.frame < Time.frameCount);
+            if (due.Count == 0) return;
+            queue.RemoveAll(q => q.frame < Time.frameCount);
+            Exception error = null;
+            foreach (var q in due)
+            {
+                try { q.action(); }
+                catch (Exception e) { error ??= e; }
+            }
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+    }
+}

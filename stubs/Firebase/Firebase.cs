@@ -1,0 +1,53 @@
+// Stands in for the Firebase SDK (namespaces Firebase and Firebase.Analytics). src/Solrelio/GameLoggic.cs only
+// imports them; the project's own Tack.GoogleFirebase.AnalyticsWrapper.sendEvent calls
+// FirebaseAnalytics.LogEvent(string, params Parameter[]). Nothing is sent anywhere: each event is printed as
+// "[analytics] name {param=value, ...}" and appended to FirebaseAnalytics.Logged.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace Firebase
+{
+    /// <summary>Placeholder so the namespace exists (imported by src, no member used).</summary>
+    public sealed class FirebaseApp
+    {
+        FirebaseApp() { }
+    }
+}
+
+namespace Firebase.Analytics
+{
+    /// <summary>A named event parameter with a string, integer or floating-point value.</summary>
+    public class Parameter
+    {
+        public string Name { get; }
+        public object Value { get; }
+
+        public Parameter(string parameterName, string parameterValue) { Name = parameterName; Value = parameterValue; }
+        public Parameter(string parameterName, long parameterValue) { Name = parameterName; Value = parameterValue; }
+        public Parameter(string parameterName, double parameterValue) { Name = parameterName; Value = parameterValue; }
+
+        public override string ToString() =>
+            Name + "=" + (Value is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : Value?.ToString() ?? "");
+    }
+
+    public static class FirebaseAnalytics
+    {
+        /// <summary>The events logged, in order, as "name {param=value, ...}". Cleared by Engine.Reset.</summary>
+        public static readonly List<string> Logged = new List<string>();
+
+        static FirebaseAnalytics() { UnityEngine.Engine.Resetting += () => Logged.Clear(); }
+
+        public static void LogEvent(string name, params Parameter[] parameters)
+        {
+            string line = (name ?? "") + " {" + string.Join(", ", (parameters ?? Array.Empty<Parameter>()).Select(p => p?.ToString())) + "}";
+            Logged.Add(line);
+            Console.Out.WriteLine("[analytics] " + line);
+        }
+
+        public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
+        public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
+        public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
+    }
+}
