@@ -25,6 +25,7 @@ public class Host
 		Screen.width = options.width;
 		Screen.height = options.height;
 		UnityEngine.Random.InitState(options.seed);
+		Debug.Silent = !options.verbose;
 		ViewLoader.RegisterAssembly(Assembly.Load("Game"));
 	}
 

@@ -12,6 +12,7 @@ public class HostOptions
 	public SystemLanguage language = SystemLanguage.English;
 	public int width = 750, height = 1334;
 	public int seed = 1;
+	public bool verbose;
 
 	public static HostOptions Parse(string[] args)
 	{
@@ -23,6 +24,7 @@ public class HostOptions
 				case "lanlemex": case "solrelio": case "panel": o.game = args[i]; break;
 				case "--saves": o.saves = args[++i]; break;
 				case "--offline": o.online = false; break;
+				case "--verbose": o.verbose = true; break;
 				case "--platform": o.platform = Enum.Parse<RuntimePlatform>(args[++i]); break;
 				case "--lang": o.language = Enum.Parse<SystemLanguage>(args[++i]); break;
 				case "--seed": o.seed = int.Parse(args[++i]); break;

@@ -381,7 +381,6 @@ namespace UnityEngine
 
         internal static void ReportException(Exception ex)
         {
-            Errors.Add(ex);
             Debug.LogException(ex);
             if (ThrowExceptions) ExceptionDispatchInfo.Capture(ex).Throw();
         }

@@ -31,8 +31,9 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, S(message));
         public static void LogError(object message) => Write(LogType.Error, S(message));
         public static void LogError(object message, Object context) => Write(LogType.Error, S(message));
-        public static void LogException(Exception exception) => Write(LogType.Exception, S(exception));
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, S(exception));
+        /// <summary>Also kept in Engine.Errors, like the exceptions of lifecycle calls.</summary>
+        public static void LogException(Exception exception) { Engine.Errors.Add(exception); Write(LogType.Exception, S(exception)); }
+        public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
