@@ -1,5 +1,5 @@
 // The console host: does the engine's part. It builds the start scene from its view, steps frames on a fixed clock,
-// and turns the commands of a player (wait, click, tap, hold, drag, show, quit) into frames and pointer input.
+// and turns the commands of a player (wait, click, tap, hold, drag, zoom, show, quit) into frames and pointer input.
 using System;
 using System.Globalization;
 using System.IO;
@@ -56,9 +56,10 @@ public class Host
 			case "tap": Tap(Point(words, 1)); break;
 			case "hold": Hold(Point(words, 1), words.Length > 3 ? Number(words, 3) : 1f); break;
 			case "drag": Drag(Point(words, 1), Point(words, 3)); break;
+			case "zoom": Input.SetAxis("Vertical", Number(words, 1)); Engine.Step(); Input.SetAxis("Vertical", 0); break;
 			case "show": Show(output); break;
 			case "quit": Quit = true; break;
-			default: output.AppendLine("unknown command: " + words[0] + " (wait S, click PATH, tap X Y, hold X Y [S], drag X1 Y1 X2 Y2, show, quit)"); break;
+			default: output.AppendLine("unknown command: " + words[0] + " (wait S, click PATH, tap X Y, hold X Y [S], drag X1 Y1 X2 Y2, zoom D, show, quit)"); break;
 		}
 		for (; errorsShown < Engine.Errors.Count; errorsShown++)
 			output.AppendLine("[error] " + Engine.Errors[errorsShown].Message);
@@ -70,11 +71,27 @@ public class Host
 
 	void Click(string path, StringBuilder output)
 	{
-		var go = GameObject.Find(path);
+		var go = Find(path);
 		var button = go == null ? null : go.GetComponent<Button>();
 		if (button == null) { output.AppendLine("no active button at " + path); return; }
-		button.Click();
+		try { button.Click(); }
+		catch (Exception ex) { Debug.LogException(ex); }
 		Engine.Step();
+	}
+
+	/// <summary>The active object at the path; "PATH#N" takes the N-th of the same-named siblings.</summary>
+	static GameObject Find(string path)
+	{
+		int mark = path.LastIndexOf('#');
+		if (mark < 0) return GameObject.Find(path);
+		int n = int.Parse(path.Substring(mark + 1));
+		path = path.Substring(0, mark);
+		int slash = path.LastIndexOf('/');
+		var parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+		if (parent == null) return null;
+		foreach (Transform child in parent.transform)
+			if (child.gameObject.activeSelf && child.name == path.Substring(slash + 1) && --n == 0) return child.gameObject;
+		return null;
 	}
 
 	void Tap(Vector2 p)

@@ -19,6 +19,7 @@ public static class Play
 		options.game = game;
 		options.saves = saves;
 		var host = new Host(options);
+		StringManager.refreshLang();
 		host.Start();
 		return host;
 	}

@@ -14,14 +14,15 @@ namespace Lanlemex
 	}
 
 	/// <summary>
-	/// What stands on a cell. NONE must stay 0: new cells are empty by default.
+	/// What stands on a cell. NONE must stay 0: new cells are empty by default. GARBAGE is the
+	/// renderer's name for that empty ground (HexRenderer draws and highlights it), so it is NONE.
 	/// </summary>
 	public enum HexType
 	{
 		NONE = 0,
 		NATURE,
-		GARBAGE,
-		PORTAL,
+		GARBAGE = NONE,
+		PORTAL = 3,
 	}
 
 	public enum HelpItemType

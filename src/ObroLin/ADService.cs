@@ -4,39 +4,24 @@ using System;
 namespace ObroLin
 {
     /// <summary>
-    /// Reward videos and interstitials over UnityAdsWrapper, with the ad ids of UnityAdsSetting.
+    /// Reward videos and interstitials over UnityAdsWrapper, with the ad id of UnityAdsSetting.
     /// Nothing is shown once ads are removed.
     /// </summary>
     public class ADService : Tack.SingletonMonoBehaviour<ADService>
     {
         void Start()
         {
-            UnityAdsSetting setting = FindObjectOfType<UnityAdsSetting>();
-            if (setting != null)
-            {
-                UnityAdsWrapper.UNITY_ADS_ID = setting.getId();
-            }
+            UnityAdsWrapper.UNITY_ADS_ID = FindObjectOfType<UnityAdsSetting>().getId();
             UnityAdsWrapper.init();
-        }
-
-        private bool isRemoved()
-        {
-            Lanlemex.PurchaseFeatureModel feature = FindObjectOfType<Lanlemex.PurchaseFeatureModel>();
-            return feature != null && feature.isRemoveAd();
         }
 
         public bool canPlayMovie()
         {
-            return !isRemoved() && UnityAdsWrapper.canPlay();
+            return !FindObjectOfType<Lanlemex.PurchaseFeatureModel>().isRemoveAd() && UnityAdsWrapper.canPlay();
         }
 
         public void playMovie(Action<bool> callback)
         {
-            if (!canPlayMovie())
-            {
-                callback(false);
-                return;
-            }
             UnityAdsWrapper.play(callback);
         }
 
@@ -45,11 +30,10 @@ namespace ObroLin
         /// </summary>
         public void showInterstitial(int rate)
         {
-            if (UnityEngine.Random.Range(0, 100) >= rate || !canPlayMovie())
+            if (UnityEngine.Random.Range(0, 100) < rate && canPlayMovie())
             {
-                return;
+                UnityAdsWrapper.play((bool res) => { });
             }
-            UnityAdsWrapper.play((bool res) => { });
         }
     }
 }

@@ -20,6 +20,6 @@ public class AudioManager
 	public void PlaySe(string name)
 	{
 		// No sound device here; the sound is printed.
-		Debug.Log("[sound] " + name);
+		System.Console.Out.WriteLine("[sound] " + name);
 	}
 }

@@ -10,6 +10,6 @@ public static class VibrationWrapper
 			return;
 		}
 		// The device has no vibrator here; the vibration is printed.
-		Debug.Log("[vibration] " + strength);
+		System.Console.Out.WriteLine("[vibration] " + strength);
 	}
 }

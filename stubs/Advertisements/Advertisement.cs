@@ -24,13 +24,12 @@ namespace UnityEngine.Advertisements
         static Advertisement()
         {
             Engine.Ticked += Tick;
-            Engine.Resetting += () => { queue.Clear(); Shown.Clear(); isInitialized = false; };
+            Engine.Resetting += () => { queue.Clear(); Shown.Clear(); };
         }
 
         public static bool isSupported => true;
-        public static bool isInitialized { get; private set; }
-
-        public static void Initialize(string gameId, bool testMode = false) => isInitialized = true;
+        /// <summary>Nothing to start: the ads are always ready.</summary>
+        public static void Initialize(string gameId, bool testMode = false) { }
 
         public static bool IsReady(string placementId = null) => true;
 

@@ -45,11 +45,12 @@ namespace Lanlemex.UIModule {
 
 
 		void Update() {
-			// isCountable() also fires cancel() once time runs out, so Update only has to redraw
+			// isCountable() also fires cancel() once time runs out, so Update only counts down and redraws
 			// the gauge.
 			if (false == isCountable()) {
 				return;
 			}
+			remain_time -= Time.deltaTime;
 			renderGauge();
 		}
 

@@ -203,6 +203,7 @@ namespace Solrelio.HexModule {
                     }
 
                     NotificationCenter.DefaultCenter.PostNotification(this, "onUseMaterials");
+                    GameObject.FindObjectOfType<CardListView>().hide();
                     // Once the road is built, the plain behaviour is removed and the callback runs
                     // straight away. No level-up animation is waited for here.
                     GameObject.Destroy(this.GetComponent<HexPlain>());

@@ -155,7 +155,7 @@ namespace Solrelio.MeepleModule {
         }
 
         void infoHex(GameObject o){
-            if(o.GetComponent<IHexInfo>() != null){
+            if(o != null && o.GetComponent<IHexInfo>() != null){
                 o.GetComponent<IHexInfo>().info(this.gameObject);
             }
         }
