@@ -21,21 +21,6 @@ namespace Lanlemex
 		public int unlock_level;
 	}
 
-	[Serializable]
-	public class MaterialAmount
-	{
-		public string material_master_id;
-		public int amount;
-	}
-
-	[Serializable]
-	public class MaterialMaster
-	{
-		public string material_master_id;
-		public string material_name;
-		public string sprite_filename;
-	}
-
 	/// <summary>
 	/// The materials one tile of a develop master yields when it is in a chain.
 	/// </summary>
@@ -45,4 +30,22 @@ namespace Lanlemex
 		public string develop_id;
 		public List<MaterialAmount> getMaterialList = new List<MaterialAmount>();
 	}
+}
+
+/// <summary>
+/// An amount of one material, and a material: the same in both games.
+/// </summary>
+[Serializable]
+public class MaterialAmount
+{
+	public string material_master_id;
+	public int amount;
+}
+
+[Serializable]
+public class MaterialMaster
+{
+	public string material_master_id;
+	public string material_name;
+	public string sprite_filename;
 }

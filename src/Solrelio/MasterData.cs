@@ -3,24 +3,6 @@ using System.Collections.Generic;
 
 namespace Solrelio
 {
-	[Serializable]
-	public class MaterialAmount
-	{
-		public string material_master_id;
-		public int amount;
-	}
-
-	[Serializable]
-	public class MaterialMaster
-	{
-		public string material_master_id;
-		public string material_name;
-		/// <summary>
-		/// Under Image/UI/.
-		/// </summary>
-		public string sprite_filename;
-	}
-
 	/// <summary>
 	/// What a nature tile can be. The level-0 row of a nature type is the undeveloped tile; a row
 	/// can be built when the nearby town level equals creatable_town_level, on top of

@@ -14,6 +14,7 @@ namespace Tack
 		{
 			get
 			{
+				// A destroyed instance compares equal to null, so the next scene's one is found again.
 				if (instance == null)
 				{
 					instance = FindObjectOfType<T>();
