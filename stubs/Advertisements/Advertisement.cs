@@ -16,15 +16,12 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
-
         /// <summary>The placements shown, in order (null placement: "default"). Cleared by Engine.Reset.</summary>
         public static readonly List<string> Shown = new List<string>();
 
         static Advertisement()
         {
-            Engine.Ticked += Tick;
-            Engine.Resetting += () => { queue.Clear(); Shown.Clear(); };
+            Engine.Resetting += () => Shown.Clear();
         }
 
         public static bool isSupported => true;
@@ -39,22 +36,7 @@ namespace UnityEngine.Advertisements
             Shown.Add(placement);
             Console.Out.WriteLine("[ads] show " + placement);
             var callback = showOptions?.resultCallback;
-            if (callback != null) queue.Add((Time.frameCount, () => callback(ShowResult.Finished)));
-        }
-
-        /// <summary>Answers the shows of earlier frames.</summary>
-        static void Tick(float dt)
-        {
-            var due = queue.FindAll(q => q.frame < Time.frameCount);
-            if (due.Count == 0) return;
-            queue.RemoveAll(q => q.frame < Time.frameCount);
-            Exception error = null;
-            foreach (var q in due)
-            {
-                try { q.action(); }
-                catch (Exception e) { error ??= e; }
-            }
-            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+            if (callback != null) Engine.NextFrame(() => callback(ShowResult.Finished));
         }
     }
 }

@@ -171,12 +171,10 @@ namespace UnityEngine.Purchasing
     public static class FakeStore
     {
         static bool payNext;
-        static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
 
         static FakeStore()
         {
-            Engine.Ticked += Tick;
-            Engine.Resetting += () => { queue.Clear(); payNext = false; };
+            Engine.Resetting += () => payNext = false;
         }
 
         /// <summary>Test hook: the next InitiatePurchase pays (ProcessPurchase is called) instead of being declined.
@@ -203,21 +201,8 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>Runs the action on the next frame (through the engine's frame tick).</summary>
-        static void Later(Action action) => queue.Add((Time.frameCount, action));
+        static void Later(Action action) => Engine.NextFrame(action);
 
-        static void Tick(float dt)
-        {
-            var due = queue.FindAll(q => q.frame < Time.frameCount);
-            if (due.Count == 0) return;
-            queue.RemoveAll(q => q.frame < Time.frameCount);
-            Exception error = null;
-            foreach (var q in due)
-            {
-                try { q.action(); }
-                catch (Exception e) { error ??= e; }   // the other answers still arrive; the engine logs the first error
-            }
-            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
-        }
 
         /// <summary>Skips a listener that has been destroyed in the meantime.</summary>
         static void Call(IStoreListener listener, Action call)

@@ -57,6 +57,10 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<(double at, Object obj)> timedDestroy = new List<(double, Object)>();
+        static readonly List<(int frame, Action action)> nextFrame = new List<(int, Action)>();
+
+        /// <summary>Runs the action in a later frame, before the tweens: an outside service answering a call.</summary>
+        public static void NextFrame(Action action) => nextFrame.Add((frame, action));
         internal static string pendingScene;
 
         // ================= frame loop =================
@@ -86,6 +90,7 @@ namespace UnityEngine
                     if (co.ReadyInUpdatePhase()) co.Advance();
                 foreach (var b in snapshot)
                     if (b.started && CanRun(b)) { if (b.lateUpdateCall == null) b.lateUpdateCall = MakeCall(b, "LateUpdate"); if (b.lateUpdateCall != NoOp) Guard(b.lateUpdateCall); }
+                foreach (var due in nextFrame.FindAll(q => q.frame < frame)) { nextFrame.Remove(due); Guard(due.action); }
                 if (Ticked != null)
                     foreach (Action<float> h in Ticked.GetInvocationList()) Guard(() => h(Time.deltaTime));
 
@@ -116,7 +121,7 @@ namespace UnityEngine
         {
             Resetting?.Invoke();
             foreach (var r in LiveRoots().ToArray()) Guard(() => DestroyNow(r));
-            live.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
+            live.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); nextFrame.Clear();
             pendingScene = null;
             frame = 0; clock = unscaledClock = levelLoadClock = 0;
             Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
