@@ -24,7 +24,7 @@ public class Host
 		Application.internetReachability = options.online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		Screen.width = options.width;
 		Screen.height = options.height;
-		UnityEngine.Random.InitState(options.seed);
+		UnityEngine.Random.InitState(1);
 		Debug.Silent = !options.verbose;
 		ViewLoader.RegisterAssembly(Assembly.Load("Game"));
 	}

@@ -11,7 +11,6 @@ public class HostOptions
 	public RuntimePlatform platform = RuntimePlatform.IPhonePlayer;
 	public SystemLanguage language = SystemLanguage.English;
 	public int width = 750, height = 1334;
-	public int seed = 1;
 	public bool verbose;
 
 	public static HostOptions Parse(string[] args)
@@ -27,7 +26,6 @@ public class HostOptions
 				case "--verbose": o.verbose = true; break;
 				case "--platform": o.platform = Enum.Parse<RuntimePlatform>(args[++i]); break;
 				case "--lang": o.language = Enum.Parse<SystemLanguage>(args[++i]); break;
-				case "--seed": o.seed = int.Parse(args[++i]); break;
 				case "--screen":
 					var wh = args[++i].Split('x');
 					o.width = int.Parse(wh[0]); o.height = int.Parse(wh[1]);

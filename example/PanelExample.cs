@@ -18,7 +18,6 @@ public static class PanelExample
 		var panelObject = new GameObject("PANEL_0_0");
 		panelObject.AddComponent<GreetingPanelEvent>();
 		var panel = panelObject.AddComponent<Panel>();
-		panel.panelData = new PanelData { x = 0, y = 0, panelType = PanelType.NONE };
 		panel.execute(new GameObject("MEEPLE_1"));
 		return 0;
 	}

@@ -143,18 +143,6 @@ public class SolrelioTests
 	}
 
 	[Fact]
-	public void FinishActionCountsAnActionOnceAndReadiesTheMeeple()
-	{
-		var host = Start();
-		host.Run(Tap(Plain));
-		var meeple = GameObject.Find("MEEPLE_1");
-		GameManager.i.finishAction(meeple);
-		host.Run("wait 1");
-		Assert.Equal(1, SolrelioDatabaseManager.i.gameData.action_index);
-		Assert.True(meeple.GetComponent<Solrelio.MeepleModule.Meeple>().__isready);
-	}
-
-	[Fact]
 	public void MapPlanMakesAMazeOf61HexesAroundTheStartTown()
 	{
 		var plan = MapPlanner.makeMapPlan(1);

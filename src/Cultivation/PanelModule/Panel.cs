@@ -10,11 +10,6 @@ namespace Cultivation.PanelModule
 		public PanelData panelData;
 		private IPanelEvent panelEventComponent;
 
-		void Awake()
-		{
-			this.panelEventComponent = this.GetComponent<IPanelEvent>();
-		}
-
 		public void open()
 		{
 		}
@@ -25,6 +20,7 @@ namespace Cultivation.PanelModule
 		/// </summary>
 		public void execute(GameObject meeple)
 		{
+			this.panelEventComponent = this.GetComponent<IPanelEvent>();
 			this.panelEventComponent.execute(meeple);
 		}
 	}

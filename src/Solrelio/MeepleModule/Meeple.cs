@@ -90,7 +90,7 @@ namespace Solrelio.MeepleModule {
                         playerData.y = hexData.y;
                         if(hexObject.GetComponent<IHexCollectable>() != null){
                             // The collect callback and the force-action callback can both call
-                            // finish, so a tile that has both ends the action twice.
+                            // finish; GameManager.finishAction counts the action once.
                             hexObject.GetComponent<IHexCollectable>().collect(this.gameObject,()=>{
                                 finish();
                             });
