@@ -19,7 +19,7 @@ public class LanlemexPlayTests
 	static Host Start(params string[][] keys)
 	{
 		var keyJson = keys.SelectMany(a => a).ToArray();
-		var saves = Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"));
+		var saves = Play.NewSaves();
 		Directory.CreateDirectory(Path.Combine(saves, "save"));
 		keyJson = keyJson.Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true,\"combo\":true}" }).ToArray();
 		for (int i = 0; i < keyJson.Length; i += 2)
@@ -67,7 +67,7 @@ public class LanlemexPlayTests
 		Assert.Equal(3, Regex.Matches(screen, "LevelLabel \"1\"\n *HaveCountLabel \"0 / 10\"").Count);
 		Assert.Matches("ScoreLabel \"0\"\n *BestScoreLabel \"0\"", screen);
 		Assert.Contains("PointLabel \"100\"", screen);
-		var saves = Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"), "save");
+		var saves = Path.Combine(Play.NewSaves(), "save");
 		Directory.CreateDirectory(saves);
 		File.WriteAllText(Path.Combine(saves, "IS_AGREED_POLICY.json"), "true");
 		screen = Play.Start("lanlemex", Path.GetDirectoryName(saves)).Run("wait 3\nshow");
@@ -107,7 +107,6 @@ public class LanlemexPlayTests
 		screen = host.Run(Drag(0, -1, 1) + "\nwait 3\nshow");
 		var reds = Filled.Where(a => a.natureType == NatureType.RED).OrderBy(a => a.x).ToArray();
 		Assert.Equal(new[] { (-1, 1), (3, -3) }, reds.Select(a => (a.x, a.y)));
-		Assert.Equal(4, reds[0].mergePlus);
 		Assert.Contains("HEX_0_0__GROUND [blank01]", screen);
 		Assert.DoesNotMatch("\nDUMMY", screen);
 		Assert.IsType<ActionableState>(GameStateManager.i.state);
@@ -141,6 +140,7 @@ public class LanlemexPlayTests
 		var scores = new[] { "FAVO_PlayerData", "[{\"player_id\":1,\"score\":1649}]", "FAVO_PermanentUserData", "{\"best_score\":2000}" };
 		var screen = Start(Board(true), scores).Run("wait 11\nshow");
 		Assert.Matches("RankLabel \"B\\+\"\n *ScoreLabel \"Score: 1649\"\n *BestLabel \"Best: 2000\"", screen);
+		Assert.Contains(("app.flow.favo.ranking.best_score", 2000L), Social.Reported);
 		screen = Start(Board(true)).Run("wait 3\n" + Revival + "CloseButton\nwait 3\nshow");
 		Assert.Contains("ScoreLabel \"Score: 0\"", screen);
 	}

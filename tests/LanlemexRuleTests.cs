@@ -15,7 +15,7 @@ public class LanlemexRuleTests
 	/// <summary>A saved game after the tutorial and its combo dialog: the map filled with fill, then these cells; the tray pieces as cell offsets.</summary>
 	internal static Host Game(NatureType fill, Cell[] board, params Cell[][] tray)
 	{
-		var saves = Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"));
+		var saves = Play.NewSaves();
 		Application.persistentDataPath = saves;
 		SaveWrapper.setBool(KeyDefine.IS_AGREED_POLICY, true);
 		SaveWrapper.setData("FAVO_PermanentTutorialData", new PermanentTutorialData { begginer = true, combo = true });

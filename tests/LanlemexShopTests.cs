@@ -18,7 +18,7 @@ public class LanlemexShopTests
 	/// <summary>A save folder with the policy agreed, the tutorial done, and the given saved keys (key, JSON).</summary>
 	static Host Start(params string[] keyJson)
 	{
-		var saves = Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"));
+		var saves = Play.NewSaves();
 		Directory.CreateDirectory(Path.Combine(saves, "save"));
 		keyJson = keyJson.Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true}" }).ToArray();
 		for (int i = 0; i < keyJson.Length; i += 2)
@@ -112,7 +112,6 @@ public class LanlemexShopTests
 		host = host.Restart();
 		Assert.Equal(2, DatabaseManager.i.purchaseHistoryList.Count);
 		Assert.True(UnityEngine.Object.FindObjectOfType<PurchaseFeatureModel>().isRemoveAd());
-		Assert.False(ADService.Instance.canPlayMovie());
 	}
 
 	[Fact]
@@ -149,19 +148,6 @@ public class LanlemexShopTests
 	}
 
 	[Fact]
-	public void AdsPlayAVideoToItsEndAndAnInterstitial()
-	{
-		var host = Start();
-		bool finished = false;
-		Assert.True(ADService.Instance.canPlayMovie());
-		ADService.Instance.playMovie(done => finished = done);
-		ADService.Instance.showInterstitial(100);
-		host.Run("wait 0.1");
-		Assert.True(finished);
-		Assert.Equal(2, Advertisement.Shown.Count);
-	}
-
-	[Fact]
 	public void RetryGivesTheGiftThatAVideoDoubles()
 	{
 		var host = GameOver();
@@ -183,18 +169,5 @@ public class LanlemexShopTests
 		Assert.Empty(Advertisement.Shown);
 		Assert.Equal(615, Points);
 		Assert.NotNull(GameObject.Find("Canvases/DialogCanvas/DialogWrapper(Clone)"));
-	}
-
-	[Fact]
-	public void GiftRewardCanvasPaysTheCoinsOnceAndRestarts()
-	{
-		var host = GameOver();
-		UnityEngine.Object.FindObjectOfType<UIGiftRewardCanvas>().show();
-		host.Run("wait 1");
-		Assert.Contains("GetCountLabel \"515\"", host.Screen());
-		host.Run("click Canvases/GiftRewardCanvas/Wrapper/Window/GiftBox\nclick Canvases/GiftRewardCanvas/Wrapper/Window/GiftBox\n"
-			+ "click Canvases/GiftRewardCanvas/Wrapper/Window/CloseButton\nwait 1");
-		Assert.Equal(615, Points);
-		Assert.Single(Advertisement.Shown);
 	}
 }

@@ -20,7 +20,7 @@ public class LanlemexUiTests
 	/// <summary>Main on a new save folder with the policy agreed and, unless asked, the tutorial done.</summary>
 	static Host InMain(bool tutorialDone = true, params string[] args)
 	{
-		var saves = Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"));
+		var saves = Play.NewSaves();
 		Directory.CreateDirectory(Path.Combine(saves, "save"));
 		File.WriteAllText(Path.Combine(saves, "save", "IS_AGREED_POLICY.json"), "true");
 		File.WriteAllText(Path.Combine(saves, "save", "FAVO_PermanentTutorialData.json"), "{\"begginer\":" + (tutorialDone ? "true}" : "false}"));
@@ -76,8 +76,7 @@ public class LanlemexUiTests
 		Assert.NotNull(GameObject.Find("Canvases/ConfigCanvas/Wrapper/Sound"));
 		Assert.Contains("Quit this game and start a new one?", host.Run(Config + "CloseButton\nwait 1\n" + Menu + "Retry\nwait 1.5\nshow"));
 		Assert.IsType<StopState>(State);
-		Object.FindObjectOfType<UIDialogCanvas>().GetComponentsInChildren<Button>()[1].Click();
-		host.Run("wait 1");
+		host.Run(DialogButton + "#2\nwait 1");
 		Assert.IsType<ActionableState>(State);
 		host.Run(OpenMenu + Menu + "Retry\nwait 1.5\n" + DialogButton);
 		Assert.IsType<GameRestartState>(State);

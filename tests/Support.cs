@@ -9,12 +9,23 @@ using Xunit;
 
 public static class Play
 {
+	static readonly string root = Path.Combine(Path.GetTempPath(), "hex-tests");
+
+	/// <summary>The save folders of an earlier run go first.</summary>
+	static Play()
+	{
+		if (Directory.Exists(root)) Directory.Delete(root, true);
+	}
+
+	/// <summary>A new, empty save folder.</summary>
+	public static string NewSaves() => Path.Combine(root, Guid.NewGuid().ToString("N"));
+
 	/// <summary>A host on a new save folder (or the given one, to play on a saved game), started.</summary>
 	public static Host Start(string game = "lanlemex", string saves = null, params string[] args)
 	{
 		Engine.Reset();
 		Engine.ThrowExceptions = false;
-		saves ??= Path.Combine(Path.GetTempPath(), "hex-tests", Guid.NewGuid().ToString("N"));
+		saves ??= NewSaves();
 		var options = HostOptions.Parse(args);
 		options.game = game;
 		options.saves = saves;

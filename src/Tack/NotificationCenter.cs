@@ -95,16 +95,10 @@ public class NotificationCenter
 		}
 	}
 
-	static Dictionary<(Type, string), MethodInfo> handlerCache = new Dictionary<(Type, string), MethodInfo>();
-
 	/// <summary>The instance method of that name on the type or a base type, taking a Notification or nothing.</summary>
 	static MethodInfo findHandler(Type type, string name)
 	{
-		MethodInfo found;
-		if (handlerCache.TryGetValue((type, name), out found))
-		{
-			return found;
-		}
+		MethodInfo found = null;
 		MethodInfo noParameter = null;
 		for (Type t = type; t != null && found == null; t = t.BaseType)
 		{
@@ -126,11 +120,6 @@ public class NotificationCenter
 				}
 			}
 		}
-		if (found == null)
-		{
-			found = noParameter;
-		}
-		handlerCache[(type, name)] = found;
-		return found;
+		return found ?? noParameter;
 	}
 }

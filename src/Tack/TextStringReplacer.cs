@@ -2,18 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sets the Text on its object to the string of its key in the current language: each time the object is shown,
-/// and again when the language changes.
+/// Sets the Text on its object to the string of its key in the current language, each time the object is shown.
 /// </summary>
 public class TextStringReplacer : MonoBehaviour
 {
 	[SerializeField]
 	string key;
-
-	void Awake()
-	{
-		NotificationCenter.DefaultCenter.AddObserver(this, "onLanguageChanged");
-	}
 
 	void OnEnable()
 	{
@@ -23,10 +17,5 @@ public class TextStringReplacer : MonoBehaviour
 	public void render()
 	{
 		GetComponent<Text>().text = StringManager.Instance.get(key);
-	}
-
-	void onLanguageChanged()
-	{
-		render();
 	}
 }
