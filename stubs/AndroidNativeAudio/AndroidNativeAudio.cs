@@ -1,5 +1,5 @@
 // Stand-in for the "Android Native Audio" plugin (class AndroidNativeAudio, global namespace): Android's native sound
-// pool. Headless: nothing is played; each play is printed as "[sound] <file>" and appended to AndroidNativeAudio.Played.
+// pool. Headless: nothing is played; each play is printed as "[sound] <file>".
 using System.Collections.Generic;
 
 public static class AndroidNativeAudio
@@ -7,10 +7,7 @@ public static class AndroidNativeAudio
     static readonly List<string> files = new List<string>();
     static bool pool;
 
-    /// <summary>The files played, in order.</summary>
-    public static readonly List<string> Played = new List<string>();
-
-    static AndroidNativeAudio() { UnityEngine.Engine.Resetting += () => { files.Clear(); Played.Clear(); pool = false; }; }
+    static AndroidNativeAudio() { UnityEngine.Engine.Resetting += () => { files.Clear(); pool = false; }; }
 
     public static void makePool() { pool = true; }
 
@@ -24,7 +21,6 @@ public static class AndroidNativeAudio
     public static void play(int fileID)
     {
         if (!pool || fileID < 1 || fileID > files.Count || files[fileID - 1] == null) return;
-        Played.Add(files[fileID - 1]);
         System.Console.Out.WriteLine("[sound] " + files[fileID - 1]);
     }
 

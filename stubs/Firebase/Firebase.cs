@@ -1,9 +1,8 @@
 // Stands in for the Firebase SDK (namespaces Firebase and Firebase.Analytics). src/Solrelio/GameLoggic.cs only
 // imports them; the project's own Tack.GoogleFirebase.AnalyticsWrapper.sendEvent calls
 // FirebaseAnalytics.LogEvent(string, params Parameter[]). Nothing is sent anywhere: each event is printed as
-// "[analytics] name {param=value, ...}" and appended to FirebaseAnalytics.Logged.
+// "[analytics] name {param=value, ...}".
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -18,7 +17,7 @@ namespace Firebase
 
 namespace Firebase.Analytics
 {
-    /// <summary>A named event parameter with a string, integer or floating-point value.</summary>
+    /// <summary>A named event parameter with a string or integer value.</summary>
     public class Parameter
     {
         public string Name { get; }
@@ -26,7 +25,6 @@ namespace Firebase.Analytics
 
         public Parameter(string parameterName, string parameterValue) { Name = parameterName; Value = parameterValue; }
         public Parameter(string parameterName, long parameterValue) { Name = parameterName; Value = parameterValue; }
-        public Parameter(string parameterName, double parameterValue) { Name = parameterName; Value = parameterValue; }
 
         public override string ToString() =>
             Name + "=" + (Value is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : Value?.ToString() ?? "");
@@ -34,20 +32,10 @@ namespace Firebase.Analytics
 
     public static class FirebaseAnalytics
     {
-        /// <summary>The events logged, in order, as "name {param=value, ...}". Cleared by Engine.Reset.</summary>
-        public static readonly List<string> Logged = new List<string>();
-
-        static FirebaseAnalytics() { UnityEngine.Engine.Resetting += () => Logged.Clear(); }
-
         public static void LogEvent(string name, params Parameter[] parameters)
         {
             string line = (name ?? "") + " {" + string.Join(", ", (parameters ?? Array.Empty<Parameter>()).Select(p => p?.ToString())) + "}";
-            Logged.Add(line);
             Console.Out.WriteLine("[analytics] " + line);
         }
-
-        public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
     }
 }

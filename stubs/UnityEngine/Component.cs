@@ -18,19 +18,12 @@ namespace UnityEngine
         public GameObject gameObject => gameObjectRaw;
         public Transform transform => gameObjectRaw?.transform;
         public override string name { get => gameObjectRaw != null ? gameObjectRaw.name : base.name; set { if (gameObjectRaw != null) gameObjectRaw.name = value; else base.name = value; } }
-        public string tag { get => gameObjectRaw.tag; set => gameObjectRaw.tag = value; }
-        public bool CompareTag(string tag) => gameObjectRaw.CompareTag(tag);
 
         public T GetComponent<T>() => gameObjectRaw.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectRaw.GetComponent(type);
-        public T[] GetComponents<T>() => gameObjectRaw.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObjectRaw.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObjectRaw.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObjectRaw.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectRaw.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectRaw.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => gameObjectRaw.SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) => gameObjectRaw.SendMessage(methodName, value);
 
         /// <summary>Engine components' own setup, run when the component first becomes active (instead of Awake).</summary>
         internal virtual void EngineAwake() { }
@@ -54,8 +47,6 @@ namespace UnityEngine
         internal bool started;
         internal Action updateCall, lateUpdateCall;
 
-        public static void print(object message) => Debug.Log(message);
-
         /// <summary>Runs the routine now up to its first yield, then on the frame clock. Stops when this object is destroyed or deactivated.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -70,58 +61,22 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Engine.coroutines.ToArray()) if (co.owner == this && co.root == routine) co.Stop();
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (var co in Engine.coroutines.ToArray()) if (co.owner == this) co.Stop();
-        }
-
-        /// <summary>Calls the named method (0 parameters) after time seconds on the frame clock.</summary>
-        public void Invoke(string methodName, float time)
-        {
-            var m = Engine.FindMethod(GetType(), methodName, null);
-            if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
-            var co = StartCoroutine(InvokeRoutine(methodName, time, m));
-            if (co != null) co.invokeName = methodName;
-        }
-        IEnumerator InvokeRoutine(string methodName, float time, System.Reflection.MethodInfo m)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Call(this, m, null);
-        }
-        public void CancelInvoke()
-        {
-            foreach (var co in Engine.coroutines.ToArray()) if (co.owner == this && co.invokeName != null) co.Stop();
-        }
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var co in Engine.coroutines.ToArray()) if (co.owner == this && co.invokeName == methodName) co.Stop();
-        }
-        public bool IsInvoking(string methodName) => Engine.coroutines.Exists(co => co.owner == this && co.invokeName == methodName && !co.done);
     }
 
-    public class YieldInstruction { }
-
-    /// <summary>Resumes the coroutine on the first frame at least this many (scaled) seconds later.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    /// <summary>Resumes the coroutine on the first frame at least this many seconds later.</summary>
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     /// <summary>Resumes the coroutine at the end of the current frame (after Update, coroutines and tweens).</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     /// <summary>A running coroutine: a stack of nested IEnumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal string invokeName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal enum Wait { Frame, Time, EndOfFrame, Routine }
@@ -132,7 +87,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            this.owner = owner; root = routine; stack.Push(routine);
+            this.owner = owner; stack.Push(routine);
         }
 
         internal void Stop()

@@ -13,13 +13,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)Engine.clock;
-        public static float unscaledTime => (float)Engine.unscaledClock;
-        public static float realtimeSinceStartup => (float)Engine.unscaledClock;
-        public static float timeSinceLevelLoad => (float)(Engine.clock - Engine.levelLoadClock);
-        public static int frameCount => Engine.frame;
-        public static float timeScale { get; set; } = 1f;
     }
 
     /// <summary>
@@ -35,19 +29,13 @@ namespace UnityEngine
         public static event Action<float> Ticked;
         /// <summary>Raised by Reset before anything is destroyed (other stand-ins clear their state).</summary>
         public static event Action Resetting;
-        /// <summary>Raised at the end of the frame in which SceneManager.LoadScene was called, after every object not
-        /// kept with DontDestroyOnLoad was destroyed. The handler builds the new scene. With no handler,
-        /// SceneLoader.Load(name) builds the view "Scenes/&lt;name&gt;".</summary>
-        public static event Action<string> SceneLoadRequested;
         /// <summary>Exceptions thrown by scripts during lifecycle calls, coroutines and Ticked handlers (logged, as
         /// the engine does). Set ThrowExceptions to rethrow them instead.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         public static bool ThrowExceptions;
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested { get; internal set; }
 
         internal static int frame;
-        internal static double clock, unscaledClock, levelLoadClock;
+        internal static double clock;
         internal static bool inStep;
         internal enum Phase { Idle, Update, EndOfFrame }
         internal static Phase phase;
@@ -56,7 +44,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<(double at, Object obj)> timedDestroy = new List<(double, Object)>();
         static readonly List<(int frame, Action action)> nextFrame = new List<(int, Action)>();
 
         /// <summary>Runs the action in a later frame, before the tweens: an outside service answering a call.</summary>
@@ -72,14 +59,10 @@ namespace UnityEngine
             try
             {
                 frame++;
-                Time.unscaledDeltaTime = dt;
-                Time.deltaTime = dt * Time.timeScale;
-                clock += Time.deltaTime;
-                unscaledClock += dt;
+                Time.deltaTime = dt;
+                clock += dt;
                 phase = Phase.Update;
                 Input.BeginFrame();
-                for (int i = timedDestroy.Count - 1; i >= 0; i--)
-                    if (timedDestroy[i].at <= clock + 1e-6) { RequestDestroy(timedDestroy[i].obj, 0); timedDestroy.RemoveAt(i); }
 
                 var snapshot = behaviours.ToArray();
                 foreach (var b in snapshot)
@@ -121,10 +104,10 @@ namespace UnityEngine
         {
             Resetting?.Invoke();
             foreach (var r in LiveRoots().ToArray()) Guard(() => DestroyNow(r));
-            live.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); nextFrame.Clear();
+            live.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); nextFrame.Clear();
             pendingScene = null;
-            frame = 0; clock = unscaledClock = levelLoadClock = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
+            frame = 0; clock = 0;
+            Time.deltaTime = 0;
             Input.ResetState();
             Resources.ClearCache();
             Camera.allCamerasList.Clear();
@@ -132,7 +115,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.activeSceneName = "";
             Application.OpenedURLs.Clear();
             Errors.Clear();
-            QuitRequested = false;
         }
 
         /// <summary>Calls OnApplicationQuit on the scripts of active objects, as the engine does on shutdown.</summary>
@@ -233,10 +215,9 @@ namespace UnityEngine
         }
 
         // ================= destroy =================
-        internal static void RequestDestroy(Object obj, float t)
+        internal static void RequestDestroy(Object obj)
         {
             if (Object.IsNull(obj)) return;
-            if (t > 0) { timedDestroy.Add((clock + t, obj)); return; }
             if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
 
@@ -315,10 +296,8 @@ namespace UnityEngine
             FlushDestroys();
             live.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
-            levelLoadClock = clock;
             SceneManagement.SceneManager.activeSceneName = name;
-            if (SceneLoadRequested != null) SceneLoadRequested(name);
-            else SceneLoader.Load(name);
+            SceneLoader.Load(name);
         }
 
         // ================= reflection calls =================
@@ -361,21 +340,6 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { ReportException(ex.InnerException ?? ex); return null; }
             if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
             return result;
-        }
-
-        /// <summary>An instance method of that name taking no parameter or one parameter that accepts value.</summary>
-        internal static MethodInfo FindMethod(Type type, string name, object value)
-        {
-            MethodInfo zero = null;
-            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
-                    var ps = m.GetParameters();
-                    if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
-                    if (ps.Length == 0 && zero == null) zero = m;
-                }
-            return zero;
         }
 
         static void Guard(Action a)

@@ -1,4 +1,4 @@
-// Stand-in for the engine's events (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime
+// Stand-in for the engine's events (UnityEngine.Events): the UnityAction delegate and UnityEvent with runtime
 // listeners (AddListener) and persistent calls (the inspector's wiring, set up from views).
 using System;
 using System.Collections.Generic;
@@ -7,8 +7,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
@@ -22,10 +20,6 @@ namespace UnityEngine.Events
         }
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
-
-        public int GetPersistentEventCount() => persistentCalls.Count;
-        public string GetPersistentMethodName(int index) => persistentCalls[index].methodName;
-        public Object GetPersistentTarget(int index) => persistentCalls[index].target;
 
         internal void AddPersistentCall(Object target, string methodName, object argument, bool hasArgument) =>
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = hasArgument });
@@ -73,7 +67,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         /// <summary>Removes the runtime listeners (persistent calls stay, as in the engine).</summary>
         public void RemoveAllListeners() => listeners.Clear();
         /// <summary>Persistent calls first, then runtime listeners in the order added.</summary>
@@ -81,19 +74,6 @@ namespace UnityEngine.Events
         {
             InvokePersistent();
             foreach (var l in listeners.ToArray()) l();
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent();
-            foreach (var l in listeners.ToArray()) l(arg0);
         }
     }
 }

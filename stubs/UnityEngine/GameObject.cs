@@ -15,12 +15,7 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool live)
         {
             this.name = name;
@@ -33,8 +28,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
-        public int layer { get; set; }
-        public bool CompareTag(string tag) => _tag == tag;
 
         public bool activeSelf => activeSelfRaw;
         public bool activeInHierarchy
@@ -64,8 +57,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type))
                 return typeof(RectTransform).IsAssignableFrom(type) ? MakeRectTransform() : transform;
             foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectRaw = this;
             components.Add(c);
@@ -101,14 +93,6 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>()
-        {
-            var r = new List<T>();
-            foreach (var c in components) if (c is T t) r.Add(t);
-            return r.ToArray();
-        }
-        public Component[] GetComponents(Type type) => components.FindAll(type.IsInstanceOfType).ToArray();
-
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -116,7 +100,6 @@ namespace UnityEngine
             Collect(this, includeInactive, r, true);
             return r.Count > 0 ? r[0] : default;
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var r = new List<T>();
@@ -141,23 +124,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default;
-        }
-
-        /// <summary>Calls the method of that name (public or private, 0 or 1 parameter) on every script of this object.</summary>
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
-        {
-            bool found = false;
-            foreach (var c in components.ToArray())
-            {
-                if (!(c is MonoBehaviour)) continue;
-                var m = Engine.FindMethod(c.GetType(), methodName, value);
-                if (m == null) continue;
-                found = true;
-                var ps = m.GetParameters();
-                Engine.Call(c, m, ps.Length == 0 ? null : new[] { value });
-            }
-            if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
         // ---- static find ----
@@ -192,12 +158,6 @@ namespace UnityEngine
                     var hit = Walk(ch.gameObjectRaw, parts, i + 1);
                     if (hit != null) return hit;
                 }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.LiveObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
     }

@@ -10,14 +10,11 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        readonly int instanceId = ++nextId;
         string _name = "";
         /// <summary>Set at the end of the frame in which Destroy was called; from then on the object equals null.</summary>
         internal bool destroyed;
 
         public virtual string name { get => _name; set => _name = value ?? ""; }
-        public int GetInstanceID() => instanceId;
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
@@ -28,15 +25,12 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Engine.RequestDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.RequestDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        public static void Destroy(Object obj) => Engine.RequestDestroy(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -45,17 +39,9 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Instantiate(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Cloner.Instantiate(original, parent, false, position, rotation);
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, false, position, rotation);
+            => (T)Cloner.Instantiate(original, position, rotation);
 
         // ---- Find ----
         /// <summary>The first component (or GameObject) of type T on a live, active object, in creation order.</summary>
@@ -70,45 +56,24 @@ namespace UnityEngine
             foreach (var o in Engine.FindObjects(typeof(T))) list.Add((T)(object)o);
             return list.ToArray();
         }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var o in Engine.FindObjects(type)) return o;
-            return null;
-        }
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.FindObjects(type)).ToArray();
     }
 
     /// <summary>Thrown by scripts as the engine's own exception type.</summary>
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    /// <summary>AddComponent adds the required components first, as the engine does.</summary>
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    /// <summary>AddComponent adds the required component first, as the engine does.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
     /// <summary>
     /// Deep copy of a GameObject subtree as Instantiate makes it: each component is a new instance made by its
@@ -119,7 +84,7 @@ namespace UnityEngine
     /// </summary>
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -132,16 +97,8 @@ namespace UnityEngine
             GameObject root = CloneTree(srcGo, map, live: false);
             root.name = srcGo.name + "(Clone)";
             Transform st = srcGo.transform, rt = root.transform;
-            if (parent != null)
-            {
-                rt.AttachRaw(parent);
-                if (worldStays) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
-            else if (pos == null)
-            {
-                rt.localPosition = st.position; rt.localRotation = st.rotation;
-            }
-            if (pos != null) { rt.position = pos.Value; rt.rotation = rot ?? Quaternion.identity; }
+            if (pos == null) { rt.localPosition = st.position; rt.localRotation = st.rotation; }
+            else { rt.position = pos.Value; rt.rotation = rot ?? Quaternion.identity; }
             Engine.MakeLive(root);
             return original is GameObject ? root : (Object)map[original];
         }
@@ -163,7 +120,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, false);
             go.activeSelfRaw = src.activeSelfRaw;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             Transform st = src.transform;
             Transform dt = st is RectTransform ? go.MakeRectTransform() : go.transform;

@@ -1,5 +1,5 @@
 // Stand-in for the engine's rendering and asset types (UnityEngine): SpriteRenderer, Canvas, ParticleSystem,
-// Sprite, Texture2D, Font, AudioClip, TextAsset, ScreenCapture. Headless: they hold state only; nothing is drawn.
+// Sprite, Texture2D, Font, TextAsset, ScreenCapture. Headless: they hold state only; nothing is drawn.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -7,24 +7,20 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleCenter = 4 }
+    public enum TextureFormat { RGB24 = 3 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public sealed class ParticleSystemRenderer : Renderer { }
@@ -35,16 +31,11 @@ namespace UnityEngine
         bool playing;
         public Color startColor = Color.white;
         public bool isPlaying => playing;
-        public bool isStopped => !playing;
 
-        public void Play() => Play(true);
-        public void Play(bool withChildren) => SetPlaying(true, withChildren);
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) => SetPlaying(false, withChildren);
-        void SetPlaying(bool v, bool withChildren)
+        /// <summary>Plays this system and the systems below it.</summary>
+        public void Play()
         {
-            if (!withChildren) { playing = v; return; }
-            foreach (var ps in GetComponentsInChildren<ParticleSystem>(true)) ps.playing = v;
+            foreach (var ps in GetComponentsInChildren<ParticleSystem>(true)) ps.playing = true;
         }
 
         public MainModule main => new MainModule(this);
@@ -66,9 +57,6 @@ namespace UnityEngine
         RenderMode mode = RenderMode.ScreenSpaceOverlay;
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public bool overrideSorting;
-        public Camera worldCamera;
-        public float scaleFactor = 1f;
 
         public RenderMode renderMode { get => mode; set { mode = value; if (awoken) FitScreen(); } }
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
@@ -91,31 +79,18 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-        public Rect rect => new Rect(0, 0, texture != null ? texture.width : 100, texture != null ? texture.height : 100);
-    }
+    public class Sprite : Object { }
 
     public sealed class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
-    }
-
-    public sealed class AudioClip : Object
-    {
-        public float length;
     }
 
     public sealed class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text
         {
@@ -125,41 +100,30 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
     /// <summary>A texture with a size only; encoding gives a valid blank (black) PNG of that size.</summary>
-    public sealed class Texture2D : Texture
+    public sealed class Texture2D : Object
     {
-        public readonly TextureFormat format;
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        readonly int width, height;
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width; this.height = height; format = textureFormat;
+            this.width = width; this.height = height;
         }
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public byte[] EncodeToPNG() => Png.Blank(width, height);
     }
 
     public static class ScreenCapture
     {
         /// <summary>Writes a blank PNG of the screen size; a relative name goes under Application.persistentDataPath (as on a phone).</summary>
-        public static void CaptureScreenshot(string filename) => CaptureScreenshot(filename, 1);
-        public static void CaptureScreenshot(string filename, int superSize)
+        public static void CaptureScreenshot(string filename)
         {
             var path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, Png.Blank(Screen.width * Math.Max(1, superSize), Screen.height * Math.Max(1, superSize)));
+            File.WriteAllBytes(path, Png.Blank(Screen.width, Screen.height));
         }
     }
 

@@ -8,17 +8,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
-        /// <summary>Silences the output (the OnLog event still fires).</summary>
+        /// <summary>Silences the output.</summary>
         public static bool Silent;
-        public static event Action<LogType, string> OnLog;
 
         static void Write(LogType type, string text)
         {
-            OnLog?.Invoke(type, text);
             if (Silent) return;
             string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : type == LogType.Exception ? "[Exception] " : "[Error] ";
             Console.Out.WriteLine(prefix + text);
@@ -26,17 +24,10 @@ namespace UnityEngine
         static string S(object o) => o == null ? "Null" : o.ToString();
 
         public static void Log(object message) => Write(LogType.Log, S(message));
-        public static void Log(object message, Object context) => Write(LogType.Log, S(message));
         public static void LogWarning(object message) => Write(LogType.Warning, S(message));
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, S(message));
         public static void LogError(object message) => Write(LogType.Error, S(message));
-        public static void LogError(object message, Object context) => Write(LogType.Error, S(message));
         /// <summary>Also kept in Engine.Errors, like the exceptions of lifecycle calls.</summary>
         public static void LogException(Exception exception) { Engine.Errors.Add(exception); Write(LogType.Exception, S(exception)); }
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
     }
 
     public enum RuntimePlatform
@@ -53,7 +44,7 @@ namespace UnityEngine
         Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     /// <summary>Settings of the host with plain defaults.</summary>
     public static class Application
@@ -68,11 +59,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string version { get; set; } = "1.0";
-        public static bool isEditor => platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor;
-        public static bool isMobilePlatform => platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android;
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>Every URL opened, in order (also printed as "OpenURL: url").</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
@@ -81,14 +67,12 @@ namespace UnityEngine
             OpenedURLs.Add(url);
             Console.Out.WriteLine("OpenURL: " + url);
         }
-        public static void Quit() { Engine.QuitRequested = true; }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
-        public static float dpi { get; set; } = 326;
     }
 
     /// <summary>
@@ -98,26 +82,22 @@ namespace UnityEngine
     /// </summary>
     public static class Input
     {
-        static readonly Queue<(Vector3 pos, int button, bool? down)> queue = new Queue<(Vector3, int, bool?)>();
+        static readonly Queue<(Vector3 pos, bool down)> queue = new Queue<(Vector3, bool)>();
         static Vector3 pos;
         static readonly bool[] held = new bool[3], prev = new bool[3];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static void SetMouse(Vector2 position, bool down) => queue.Enqueue((position, 0, down));
-        public static void SetMouse(Vector2 position) => queue.Enqueue((position, 0, null));
-        public static void SetMouseButton(int button, bool down) => queue.Enqueue((queue.Count > 0 ? queue.Last().pos : pos, button, down));
+        public static void SetMouse(Vector2 position, bool down) => queue.Enqueue((position, down));
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-        /// <summary>Queued pointer states not yet applied to a frame.</summary>
-        public static int PendingCount => queue.Count;
 
         internal static void BeginFrame()
         {
             Array.Copy(held, prev, held.Length);
             if (queue.Count > 0)
             {
-                var (p, b, d) = queue.Dequeue();
+                var (p, d) = queue.Dequeue();
                 pos = p;
-                if (d.HasValue) held[b] = d.Value;
+                held[0] = d;
             }
         }
         internal static void ResetState()
@@ -131,8 +111,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => held[button] && !prev[button];
         public static bool GetMouseButtonUp(int button) => !held[button] && prev[button];
         public static int touchCount => 0;
-        public static bool mousePresent => true;
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out var v) ? Math.Sign(v) : 0f;
     }
 
@@ -142,8 +120,6 @@ namespace UnityEngine
         internal static readonly List<Camera> allCamerasList = new List<Camera>();
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 
         internal override void EngineAwake() { if (!allCamerasList.Contains(this)) allCamerasList.Add(this); }
         internal override void EngineDestroy() { allCamerasList.Remove(this); }
@@ -157,15 +133,12 @@ namespace UnityEngine
                 foreach (var c in allCamerasList)
                 {
                     if (c.destroyed || !c.isActiveAndEnabled) continue;
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.gameObject.tag == "MainCamera") return c;
                     if (first == null) first = c;
                 }
                 return first;
             }
         }
-        public static Camera[] allCameras => allCamerasList.Where(c => !c.destroyed && c.isActiveAndEnabled).ToArray();
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 
@@ -179,9 +152,6 @@ namespace UnityEngine
             var c = transform.position; float k = UnitsPerPixel;
             return new Vector3((w.x - c.x) / k + Screen.width / 2f, (w.y - c.y) / k + Screen.height / 2f, w.z - c.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
     }
 
     public static class RectTransformUtility
@@ -197,13 +167,6 @@ namespace UnityEngine
         }
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) =>
             cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var w);
-            var local = rect.InverseTransformPoint(w);
-            return rect.rect.Contains(new Vector2(local.x, local.y));
-        }
     }
 
     // ---------------- 2D physics: point queries only ----------------
@@ -212,8 +175,6 @@ namespace UnityEngine
         internal static readonly List<Collider2D> all = new List<Collider2D>();
         static int nextOrder;
         internal int order;
-        public Vector2 offset;
-        public bool isTrigger;
 
         internal override void EngineAwake() { order = ++nextOrder; all.Add(this); }
         internal override void EngineDestroy() { all.Remove(this); }
@@ -224,7 +185,7 @@ namespace UnityEngine
         {
             var t = transform;
             var local = t.InverseTransformPoint(new Vector3(point.x, point.y, t.position.z));
-            return ContainsLocal(new Vector2(local.x, local.y) - offset);
+            return ContainsLocal(new Vector2(local.x, local.y));
         }
     }
 
@@ -234,33 +195,19 @@ namespace UnityEngine
         internal override bool ContainsLocal(Vector2 p) => Math.Abs(p.x) <= size.x / 2 && Math.Abs(p.y) <= size.y / 2;
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override bool ContainsLocal(Vector2 p) => p.sqrMagnitude <= radius * radius;
-    }
-
     public static class Physics2D
     {
-        /// <summary>All live, active, enabled colliders containing the point, topmost first (smallest z; ties: last created).</summary>
-        public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, -1);
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) =>
-            Collider2D.all.Where(c => !c.destroyed && c.isActiveAndEnabled && ((1 << c.gameObject.layer) & layerMask) != 0 && c.OverlapPoint(point))
-                .OrderBy(c => c.transform.position.z).ThenByDescending(c => c.order).ToArray();
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, -1);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            var all = OverlapPointAll(point, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
+        /// <summary>The topmost live, active, enabled collider containing the point (smallest z; ties: last created), or null.</summary>
+        public static Collider2D OverlapPoint(Vector2 point) =>
+            Collider2D.all.Where(c => !c.destroyed && c.isActiveAndEnabled && c.OverlapPoint(point))
+                .OrderBy(c => c.transform.position.z).ThenByDescending(c => c.order).FirstOrDefault();
     }
 
     // ---------------- Resources ----------------
     /// <summary>
     /// Loads from ResourcesRoot (default: the "Resources" folder beside the running assembly). GameObject: the view
     /// file &lt;path&gt;.json as a prefab asset (not live; Instantiate makes live copies). TextAsset: &lt;path&gt;.txt,
-    /// .json, .csv or .bytes. Sprite, Font, AudioClip, Texture2D: a blank placeholder named after the file
-    /// (missing art). Everything is cached per path and type.
+    /// .json, .csv or .bytes. Sprite, Font: a blank placeholder named after the file (missing art). Everything is cached per path and type.
     /// </summary>
     public static class Resources
     {
@@ -313,11 +260,7 @@ namespace UnityEngine
             }
             if (type == typeof(Sprite)) return new Sprite { name = leaf };
             if (type == typeof(Font)) return new Font(leaf);
-            if (type == typeof(AudioClip)) return new AudioClip { name = leaf };
-            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = leaf };
             return null;
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

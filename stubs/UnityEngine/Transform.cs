@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 localPositionRaw;
@@ -22,7 +20,7 @@ namespace UnityEngine
             localPositionRaw = src.localPositionRaw; localRotationRaw = src.localRotationRaw; localScaleRaw = src.localScaleRaw;
             if (src is RectTransform s && this is RectTransform d)
             {
-                d.sizeDelta = s.sizeDelta; d.pivot = s.pivot; d.anchorMin = s.anchorMin; d.anchorMax = s.anchorMax;
+                d.sizeDelta = s.sizeDelta;
             }
         }
 
@@ -65,20 +63,12 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public int GetSiblingIndex() => parentRaw != null ? parentRaw.children.IndexOf(this) : 0;
         public void SetSiblingIndex(int index)
         {
             if (parentRaw == null) return;
             var list = parentRaw.children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentRaw) if (ReferenceEquals(t, p)) return true;
-            return false;
         }
 
         /// <summary>A descendant by name or relative path "A/B" (inactive ones included, as in the engine).</summary>
@@ -116,9 +106,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentRaw == null ? localScaleRaw : Vector3.Scale(parentRaw.lossyScale, localScaleRaw);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -140,27 +127,15 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotationRaw = localRotationRaw * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+        /// <summary>Turns by the Euler angles about the object's own axes.</summary>
+        public void Rotate(Vector3 eulers) => localRotationRaw = localRotationRaw * Quaternion.Euler(eulers);
     }
 
-    /// <summary>A Transform for UI. Anchors and pivot are kept as values only; anchoredPosition is localPosition x/y
-    /// (centred anchors), rect is sizeDelta around the pivot.</summary>
+    /// <summary>A Transform for UI. The size is kept as a value only; anchoredPosition is localPosition x/y (centred
+    /// anchors).</summary>
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         internal RectTransform() { }
 
         public Vector2 anchoredPosition
@@ -168,11 +143,5 @@ namespace UnityEngine
             get => new Vector2(localPositionRaw.x, localPositionRaw.y);
             set => localPositionRaw = new Vector3(value.x, value.y, localPositionRaw.z);
         }
-        public Vector3 anchoredPosition3D
-        {
-            get => localPositionRaw;
-            set => localPositionRaw = value;
-        }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }

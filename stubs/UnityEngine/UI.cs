@@ -1,92 +1,48 @@
-// Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.EventSystems): Graphic, Text, Image, Selectable and
-// Button holding their values so the host can show them. Headless: no layout, no raycasts, no drawing.
+// Stand-in for the engine's UI (UnityEngine.UI): Graphic, Text, Image and Button holding their values so the host
+// can show them. Headless: no layout, no raycasts, no drawing.
 using UnityEngine.Events;
-
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() => !destroyed && isActiveAndEnabled;
-    }
-}
 
 namespace UnityEngine.UI
 {
-    using UnityEngine.EventSystems;
-
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string _text = "";
         /// <summary>The engine's built-in font, which the editor gives every new Text.</summary>
         internal static readonly Font BuiltinFont = new Font("Arial");
         public Font font = BuiltinFont;
         public int fontSize = 14;
-        public FontStyle fontStyle = FontStyle.Normal;
         public TextAnchor alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true;
-        public float lineSpacing = 1f;
 
         public Text() { color = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f); }
-        public virtual string text { get => _text; set => _text = value ?? ""; }
+        public string text { get => _text; set => _text = value ?? ""; }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum Type { Simple = 0, Filled = 3 }
+        public enum FillMethod { Horizontal = 0, Radial360 = 4 }
 
         float _fillAmount = 1f;
         public Sprite sprite;
         public Type type = Type.Simple;
         public FillMethod fillMethod = FillMethod.Radial360;
-        public bool fillClockwise = true;
-        public int fillOrigin;
-        public bool preserveAspect;
 
         /// <summary>Clamped to 0..1 like the engine.</summary>
         public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
-        public void SetNativeSize() { }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable = true;
-        public Graphic targetGraphic;
-        /// <summary>interactable, and no enclosing CanvasGroup turns interaction off.</summary>
-        public bool IsInteractable()
-        {
-            if (!interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) break;
-                }
-            }
-            return true;
-        }
-    }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
 
+        public bool interactable = true;
         ButtonClickedEvent _onClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => _onClick; set => _onClick = value; }
 
@@ -94,8 +50,20 @@ namespace UnityEngine.UI
         /// enabled and interactable; returns whether it did.</summary>
         public bool Click()
         {
-            if (!IsActive() || !IsInteractable()) return false;
+            if (destroyed || !isActiveAndEnabled || !IsInteractable()) return false;
             onClick.Invoke();
+            return true;
+        }
+
+        /// <summary>interactable, and no enclosing CanvasGroup turns interaction off.</summary>
+        bool IsInteractable()
+        {
+            if (!interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled && !g.interactable) return false;
+            }
             return true;
         }
     }
