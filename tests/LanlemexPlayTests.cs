@@ -18,12 +18,7 @@ public class LanlemexPlayTests
 	/// <summary>A save folder with the policy agreed, the tutorial and its combo dialog done, and the given keys (key, JSON).</summary>
 	static Host Start(params string[][] keys)
 	{
-		var keyJson = keys.SelectMany(a => a).ToArray();
-		var saves = Play.NewSaves();
-		Directory.CreateDirectory(Path.Combine(saves, "save"));
-		keyJson = keyJson.Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true,\"combo\":true}" }).ToArray();
-		for (int i = 0; i < keyJson.Length; i += 2)
-			File.WriteAllText(Path.Combine(saves, "save", keyJson[i] + ".json"), keyJson[i + 1]);
+		var saves = Play.Saves(keys.SelectMany(a => a).Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true,\"combo\":true}" }).ToArray());
 		var host = Play.Start("lanlemex", saves);
 		host.Run("wait 2");
 		return host;
@@ -67,10 +62,7 @@ public class LanlemexPlayTests
 		Assert.Equal(3, Regex.Matches(screen, "LevelLabel \"1\"\n *HaveCountLabel \"0 / 10\"").Count);
 		Assert.Matches("ScoreLabel \"0\"\n *BestScoreLabel \"0\"", screen);
 		Assert.Contains("PointLabel \"100\"", screen);
-		var saves = Path.Combine(Play.NewSaves(), "save");
-		Directory.CreateDirectory(saves);
-		File.WriteAllText(Path.Combine(saves, "IS_AGREED_POLICY.json"), "true");
-		screen = Play.Start("lanlemex", Path.GetDirectoryName(saves)).Run("wait 3\nshow");
+		screen = Play.Start("lanlemex", Play.Saves("IS_AGREED_POLICY", "true")).Run("wait 3\nshow");
 		Assert.Contains("TutorialCanvas(Clone)\n  Helper", screen);
 		Assert.Equal(37, Regex.Matches(screen, @"\n  HEX_-?\d_-?\d_ @").Count);
 	}

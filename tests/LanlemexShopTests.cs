@@ -18,11 +18,7 @@ public class LanlemexShopTests
 	/// <summary>A save folder with the policy agreed, the tutorial done, and the given saved keys (key, JSON).</summary>
 	static Host Start(params string[] keyJson)
 	{
-		var saves = Play.NewSaves();
-		Directory.CreateDirectory(Path.Combine(saves, "save"));
-		keyJson = keyJson.Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true}" }).ToArray();
-		for (int i = 0; i < keyJson.Length; i += 2)
-			File.WriteAllText(Path.Combine(saves, "save", keyJson[i] + ".json"), keyJson[i + 1]);
+		var saves = Play.Saves(keyJson.Concat(new[] { "IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":true}" }).ToArray());
 		var host = Play.Start("lanlemex", saves);
 		host.Run("wait 2");
 		return host;

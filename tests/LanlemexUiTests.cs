@@ -20,10 +20,7 @@ public class LanlemexUiTests
 	/// <summary>Main on a new save folder with the policy agreed and, unless asked, the tutorial done.</summary>
 	static Host InMain(bool tutorialDone = true, params string[] args)
 	{
-		var saves = Play.NewSaves();
-		Directory.CreateDirectory(Path.Combine(saves, "save"));
-		File.WriteAllText(Path.Combine(saves, "save", "IS_AGREED_POLICY.json"), "true");
-		File.WriteAllText(Path.Combine(saves, "save", "FAVO_PermanentTutorialData.json"), "{\"begginer\":" + (tutorialDone ? "true}" : "false}"));
+		var saves = Play.Saves("IS_AGREED_POLICY", "true", "FAVO_PermanentTutorialData", "{\"begginer\":" + (tutorialDone ? "true}" : "false}"));
 		var host = Play.Start("lanlemex", saves, args);
 		host.Run("wait 2");
 		return host;

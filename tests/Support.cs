@@ -20,6 +20,16 @@ public static class Play
 	/// <summary>A new, empty save folder.</summary>
 	public static string NewSaves() => Path.Combine(root, Guid.NewGuid().ToString("N"));
 
+	/// <summary>A new save folder holding the given saved keys (key, JSON, key, JSON, ...).</summary>
+	public static string Saves(params string[] keyJson)
+	{
+		var saves = NewSaves();
+		Directory.CreateDirectory(Path.Combine(saves, "save"));
+		for (int i = 0; i < keyJson.Length; i += 2)
+			File.WriteAllText(Path.Combine(saves, "save", keyJson[i] + ".json"), keyJson[i + 1]);
+		return saves;
+	}
+
 	/// <summary>A host on a new save folder (or the given one, to play on a saved game), started.</summary>
 	public static Host Start(string game = "lanlemex", string saves = null, params string[] args)
 	{
