@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
-using System.Text.Json.Serialization;
-using UnityEngine;
 
 namespace Lanlemex
 {
@@ -19,17 +16,9 @@ namespace Lanlemex
 		/// </summary>
 		public static void loadMasters()
 		{
-			developMasterList = load<DevelopMaster>("Master/develop_master");
-			hexHarvestMasterList = load<HexHarvestMaster>("Master/hex_harvest_master");
-			materialMasterList = load<MaterialMaster>("Master/material_master");
-		}
-
-		private static List<T> load<T>(string path)
-		{
-			TextAsset asset = Resources.Load<TextAsset>(path);
-			var options = new JsonSerializerOptions { IncludeFields = true };
-			options.Converters.Add(new JsonStringEnumConverter());
-			return JsonSerializer.Deserialize<List<T>>(asset.text, options);
+			developMasterList = MasterLoader.load<DevelopMaster>("Master/develop_master");
+			hexHarvestMasterList = MasterLoader.load<HexHarvestMaster>("Master/hex_harvest_master");
+			materialMasterList = MasterLoader.load<MaterialMaster>("Master/material_master");
 		}
 	}
 }

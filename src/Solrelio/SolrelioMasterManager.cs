@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
-using System.Text.Json.Serialization;
-using UnityEngine;
 
 namespace Solrelio
 {
@@ -21,20 +18,11 @@ namespace Solrelio
 		/// </summary>
 		public static void loadMasters()
 		{
-			materialMasterList = load<MaterialMaster>("Material");
-			developMasterList = load<DevelopMaster>("Develop");
-			townMasterList = load<TownMaster>("Town");
-			monumentMasterList = load<MonumentMaster>("Monument");
-			hexHarvestMasterList = load<HexHarvestMaster>("HexHarvest");
-		}
-
-		static List<T> load<T>(string name)
-		{
-			var options = new JsonSerializerOptions { IncludeFields = true };
-			// Enums are written by name, e.g. "FACTORY".
-			options.Converters.Add(new JsonStringEnumConverter());
-			TextAsset textAsset = Resources.Load<TextAsset>("SolrelioMaster/" + name);
-			return JsonSerializer.Deserialize<List<T>>(textAsset.text, options);
+			materialMasterList = MasterLoader.load<MaterialMaster>("SolrelioMaster/Material");
+			developMasterList = MasterLoader.load<DevelopMaster>("SolrelioMaster/Develop");
+			townMasterList = MasterLoader.load<TownMaster>("SolrelioMaster/Town");
+			monumentMasterList = MasterLoader.load<MonumentMaster>("SolrelioMaster/Monument");
+			hexHarvestMasterList = MasterLoader.load<HexHarvestMaster>("SolrelioMaster/HexHarvest");
 		}
 	}
 }
