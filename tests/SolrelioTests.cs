@@ -85,6 +85,9 @@ public class SolrelioTests
 		Assert.Equal("1", Stock("10"));
 		Assert.Equal("3", Balloon());
 		Assert.Equal(6, Lit(host));
+		host = host.Restart();
+		Assert.Contains("HEX_1_0_COVER [010101]", host.Run("wait 2\nshow"));
+		Assert.Equal("1", Stock("10"));
 	}
 
 	[Fact]

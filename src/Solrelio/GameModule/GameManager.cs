@@ -63,6 +63,8 @@ namespace Solrelio.GameModule
 			{
 				// Meeple.finish has shown the count as if this report had ended an action.
 				m.setActionCount();
+				// What was built there is saved now, not only at the next action.
+				databaseManager.saveAll();
 				return;
 			}
 			isWaiting = true;
