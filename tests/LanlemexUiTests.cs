@@ -93,9 +93,12 @@ public class LanlemexUiTests
 		var host = InMain();
 		try
 		{
-			var screen = host.Run(OpenMenu + Menu + "Config\nwait 1\n" + Config + "Sound\n" + Config + "Vibration\nshow");
+			host.Run(OpenMenu + Menu + "Config\nwait 1\n" + Config + "Sound\n" + Config + "Vibration");
+			host = host.Restart();
+			var screen = host.Run("wait 2\n" + OpenMenu + Menu + "Config\nwait 1\nshow");
 			Assert.True(SaveWrapper.getBool(KeyDefine.SOUND_ON) && SaveWrapper.getBool(KeyDefine.VIBRATION_ON));
 			Assert.Contains("Icon [sound_on]", screen);
+			Assert.Contains("Icon [vibration_on]", screen);
 			Assert.Contains("Icon [vibration_off]", host.Run(Config + "Vibration\nshow"));
 			Assert.False(SaveWrapper.getBool(KeyDefine.VIBRATION_ON));
 			screen = host.Run(Config + "Language\nwait 1\n" + Detail + "RowList/ja\nwait 1\nshow");

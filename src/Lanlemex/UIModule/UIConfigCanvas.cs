@@ -32,6 +32,8 @@ namespace Lanlemex.UIModule
 
         void render()
         {
+            soundIcon.sprite = SpriteFinder.getSprite(SaveWrapper.getBool(KeyDefine.SOUND_ON) ? "Image/UI/sound_on" : "Image/UI/sound_off");
+            vibrationIcon.sprite = SpriteFinder.getSprite(SaveWrapper.getBool(KeyDefine.VIBRATION_ON) ? "Image/UI/vibration_on" : "Image/UI/vibration_off");
         }
 
         public void show()
