@@ -132,7 +132,7 @@ public class LanlemexPlayTests
 		var scores = new[] { "FAVO_PlayerData", "[{\"player_id\":1,\"score\":1649}]", "FAVO_PermanentUserData", "{\"best_score\":2000}" };
 		var screen = Start(Board(true), scores).Run("wait 11\nshow");
 		Assert.Matches("RankLabel \"B\\+\"\n *ScoreLabel \"Score: 1649\"\n *BestLabel \"Best: 2000\"", screen);
-		Assert.Contains(("app.flow.favo.ranking.best_score", 2000L), Social.Reported);
+		Assert.Contains("[leaderboard] report best_score 2000\n", screen);
 		screen = Start(Board(true)).Run("wait 3\n" + Revival + "CloseButton\nwait 3\nshow");
 		Assert.Contains("ScoreLabel \"Score: 0\"", screen);
 	}
@@ -141,10 +141,11 @@ public class LanlemexPlayTests
 	public void ResultButtonsShareReviewAndRetryANewGame()
 	{
 		var host = Start(Board(true), new[] { "FAVO_PlayerData", "[{\"player_id\":1,\"score\":500}]", "FAVO_PermanentUserData", "{\"best_score\":500}" });
-		host.Run("wait 3\n" + Revival + "CloseButton\nwait 7\n" + Result + "ShareButton\n" + Result + "ReviewButton\nwait 1");
-		Assert.Contains("[Score] 500", SocialConnector.SocialConnector.LastText);
-		Assert.True(File.Exists(SocialConnector.SocialConnector.LastImagePath));
-		Assert.StartsWith("market://details?id=", Application.OpenedURLs.Last());
+		var output = host.Run("wait 3\n" + Revival + "CloseButton\nwait 7\n" + Result + "ShareButton\n" + Result + "ReviewButton\nwait 1");
+		var share = Regex.Match(output, @"\[share\] ([^|]*) \| [^|]* \| (.*)\n");
+		Assert.Contains("[Score] 500", share.Groups[1].Value);
+		Assert.True(File.Exists(share.Groups[2].Value));
+		Assert.Contains("OpenURL: market://details?id=" + Define.AN_APP_ID + "\n", output);
 		var screen = host.Run(Result + "RetryButton\nwait 1\nclick Canvases/GiftCanvas/Wrapper/Window/CollectButton\nwait 5\nshow");
 		Assert.IsType<ActionableState>(GameStateManager.i.state);
 		Assert.Equal((0, 0), (Score, Filled.Length));

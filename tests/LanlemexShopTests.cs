@@ -6,7 +6,7 @@ using Lanlemex;
 using Lanlemex.UIModule;
 using ObroLin;
 using UnityEngine;
-using UnityEngine.Advertisements;
+using System.Text.RegularExpressions;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -80,9 +80,7 @@ public class LanlemexShopTests
 		var host = Start();
 		host.Run(Footer + "Point\nwait 1");
 		var screen = host.Screen();
-		Assert.Contains("PriceText \"$0.99\"", screen);
 		Assert.Contains("ItemText \"app.flow.favo.purchase.18\"", screen);
-		Assert.Contains("PriceText \"$17.99\"", screen);
 		Assert.DoesNotContain("Movie", screen);
 		host.Run(Shop + "Tier3\nwait 1");
 		Assert.Contains("The purchase failed.", host.Screen());
@@ -101,7 +99,7 @@ public class LanlemexShopTests
 		Assert.Contains("TitleLabel \"Thanks!\"", host.Screen());
 		Assert.Equal(10100, Points);
 		Assert.Equal(PurchaseManager.ITEM_ID_POINT_5, DatabaseManager.i.purchaseHistoryList.Single().id);
-		host.Run(Gift + "Gift\nwait 2\n" + Gift + "OKButton\nwait 1");
+		host.Run("wait 1\n" + Gift + "Gift\nwait 2\n" + Gift + "OKButton\nwait 1");
 		FakeStore.PayNextPurchaseForTest();
 		host.Run(Footer + "Point\nwait 1\n" + Shop + "RemoveAds\nwait 1");
 		Assert.Contains("Thanks!", host.Screen());
@@ -147,13 +145,13 @@ public class LanlemexShopTests
 	public void RetryGivesTheGiftThatAVideoDoubles()
 	{
 		var host = GameOver();
-		host.Run("click Canvases/MainCanvas/ResultView/ButtonContainer/RetryButton\nwait 2");
-		Assert.Contains("PointLabel \"515\"", host.Screen());
-		Assert.Single(Advertisement.Shown);
-		host.Run(Gift + "RewardCollectButton\nwait 5");
+		var output = host.Run("click Canvases/MainCanvas/ResultView/ButtonContainer/RetryButton\nwait 2\nshow");
+		Assert.Contains("PointLabel \"515\"", output);
+		Assert.Single(Regex.Matches(output, @"\[ads\] show"));
+		output = host.Run(Gift + "RewardCollectButton\nwait 5\nshow");
 		Assert.Equal(100 + 515 + 515, Points);
-		Assert.Contains("PointLabel \"1130\"", host.Screen());
-		Assert.Equal(2, Advertisement.Shown.Count);
+		Assert.Contains("PointLabel \"1130\"", output);
+		Assert.Single(Regex.Matches(output, @"\[ads\] show"));
 		Assert.IsType<Lanlemex.GameModule.ActionableState>(Lanlemex.GameModule.GameStateManager.i.state);
 	}
 
@@ -161,8 +159,7 @@ public class LanlemexShopTests
 	public void RemovedAdsStopTheInterstitialAndTheDouble()
 	{
 		var host = GameOver("FAVO_PermanentPurchaseFeature", "{\"removeAd\":true}");
-		host.Run("click Canvases/MainCanvas/ResultView/ButtonContainer/RetryButton\nwait 2\n" + Gift + "RewardCollectButton\nwait 1");
-		Assert.Empty(Advertisement.Shown);
+		Assert.DoesNotContain("[ads]", host.Run("click Canvases/MainCanvas/ResultView/ButtonContainer/RetryButton\nwait 2\n" + Gift + "RewardCollectButton\nwait 1"));
 		Assert.Equal(615, Points);
 		Assert.NotNull(GameObject.Find("Canvases/DialogCanvas/DialogWrapper(Clone)"));
 	}

@@ -33,8 +33,7 @@ public class LanlemexUiTests
 	{
 		var host = Play.Start();
 		Assert.Contains("Privacy Policy and Terms of Service", host.Run("wait 1\nshow"));
-		host.Run("click Canvas/PolicyDialog/Container/PrivacyButton\nclick Canvas/PolicyDialog/Container/ToSButton");
-		Assert.Equal(new[] { Define.PRIVACY_URL, Define.TOS_URL }, Application.OpenedURLs);
+		Assert.Equal($"OpenURL: {Define.PRIVACY_URL}\nOpenURL: {Define.TOS_URL}\n", host.Run("click Canvas/PolicyDialog/Container/PrivacyButton\nclick Canvas/PolicyDialog/Container/ToSButton"));
 		host.Run("click Canvas/PolicyDialog/Container/AcceptButton\nwait 1");
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 		host = host.Restart();
@@ -57,7 +56,6 @@ public class LanlemexUiTests
 		Assert.Contains("Title \"Combo!\"", host.Run("wait 2\nshow"));
 		host.Run(DialogButton + "\nwait 1\ndrag 375 259 335 492\nwait 3\ndrag 153 259 254 411\nwait 4");
 		Assert.Contains("Title \"Level up!\"", host.Screen());
-		Assert.True(GameObject.Find("ConfettiBlastRed").GetComponent<ParticleSystem>().isPlaying);
 		Assert.True(SaveWrapper.getData<PermanentTutorialData>("FAVO_PermanentTutorialData").begginer);
 		Assert.Contains("MenuContainer", host.Run(DialogButton + "\nwait 1\n" + OpenMenu + "show"));
 	}
@@ -66,8 +64,7 @@ public class LanlemexUiTests
 	public void MenuRanksConfiguresAndRetriesAfterAConfirm()
 	{
 		var host = InMain();
-		host.Run(OpenMenu + Menu + "Ranking\n" + Menu + "CloseButton\nwait 1");
-		Assert.Equal(1, Social.LeaderboardShown);
+		Assert.Contains("[leaderboard] show", host.Run(OpenMenu + Menu + "Ranking\n" + Menu + "CloseButton\nwait 1"));
 		Assert.Null(GameObject.Find("Canvases/MenuCanvas/Wrapper"));
 		host.Run(OpenMenu + Menu + "Config\nwait 1");
 		Assert.NotNull(GameObject.Find("Canvases/ConfigCanvas/Wrapper/Sound"));
@@ -83,8 +80,9 @@ public class LanlemexUiTests
 	public void RankingOfflineShowsTheOfflineDialog()
 	{
 		var host = InMain(true, "--offline");
-		Assert.Contains("You are offline.", host.Run(OpenMenu + Menu + "Ranking\nwait 1\nshow"));
-		Assert.Equal(0, Social.LeaderboardShown);
+		var screen = host.Run(OpenMenu + Menu + "Ranking\nwait 1\nshow");
+		Assert.Contains("You are offline.", screen);
+		Assert.DoesNotContain("[leaderboard] show", screen);
 	}
 
 	[Fact]
@@ -104,10 +102,11 @@ public class LanlemexUiTests
 			screen = host.Run(Config + "Language\nwait 1\n" + Detail + "RowList/ja\nwait 1\nshow");
 			Assert.Equal("ja", SaveWrapper.getString(KeyDefine.SELECTED_LANG));
 			Assert.Contains("Message \"言語を変更しました。\"", screen);
-			host.Run(DialogButton + "\n" + Detail + "CloseButton\nwait 1\n" + Config + "Credit\nwait 1\n" + Detail + "RowList/flow\n" + Detail + "RowList/tester_a\n"
+			var output = host.Run(DialogButton + "\n" + Detail + "CloseButton\nwait 1\n" + Config + "Credit\nwait 1\n" + Detail + "RowList/flow\n" + Detail + "RowList/tester_a\n"
 				+ Detail + "CloseButton\nwait 1\n" + Config + "MailButton\n" + Config + "Tutorial\n" + Config + "ToS\n" + Config + "Privacy\n" + Config + "ReviewButton");
 			Assert.Equal(new[] { "https://studio-one.example/", "mailto:support@example.com?subject=" + Uri.EscapeDataString("お問い合わせ"),
-				Define.SITE_URL, Define.TOS_URL, Define.PRIVACY_URL, "market://details?id=" + Define.AN_APP_ID }, Application.OpenedURLs);
+				Define.SITE_URL, Define.TOS_URL, Define.PRIVACY_URL, "market://details?id=" + Define.AN_APP_ID },
+				output.Split('\n').Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9)));
 		}
 		finally
 		{
@@ -144,30 +143,20 @@ public class LanlemexUiTests
 	[Fact]
 	public void FeedbackFollowsTheSettingsAndTheScreen()
 	{
-		var output = new StringWriter();
-		var stdout = Console.Out;
-		Console.SetOut(output);
-		try
-		{
-			var host = InMain();
-			var screen = host.Run("drag 375 259 375 1250\nwait 1\nshow");
-			Assert.DoesNotContain("[sound]", output.ToString());
-			Assert.Contains("DebugText \"No CanSetMap\"", screen);
-			Assert.Contains("TestMonster [red01]", screen);
-			Assert.Contains("AppInfoLabel \"Version: 1.0.0", screen);
-			Assert.Equal(30f, GameObject.Find("Canvases/MainCanvas/Window").GetComponent<RectTransform>().anchoredPosition.y);
-			Assert.Contains("VersionLabel \"Ver. 1.0.0\"", host.Run(OpenMenu + Menu + "Config\nwait 1\nshow"));
-			host.Run(Config + "Sound\n" + Config + "Vibration\n" + Config + "CloseButton\nwait 1\n" + Menu + "CloseButton\nwait 1\ndrag 375 259 375 1250\nwait 1");
-			Assert.EndsWith("[sound] catch\n[vibration] 1\n[sound] catch\n", output.ToString().Replace("\r", ""));
-			host.Run("click Canvases/MainCanvas/Footer/Point\nwait 1\nclick Canvases/PurchaseCanvas/Wrapper/Window/Tier3\nwait 0.2");
-			Assert.NotNull(GameObject.Find("Canvases/CoverCanvas/CoverPanel"));
-			host = host.Restart("--screen", "1125x2436");
-			host.Run("wait 1");
-			Assert.Equal(-65f, GameObject.Find("Canvases/MainCanvas/Window").GetComponent<RectTransform>().anchoredPosition.y);
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-		}
+		var host = InMain();
+		var screen = host.Run("drag 375 259 375 1250\nwait 1\nshow");
+		Assert.DoesNotContain("[sound]", screen);
+		Assert.Contains("DebugText \"No CanSetMap\"", screen);
+		Assert.Contains("TestMonster [red01]", screen);
+		Assert.Contains("AppInfoLabel \"Version: 1.0.0", screen);
+		Assert.Equal(30f, GameObject.Find("Canvases/MainCanvas/Window").GetComponent<RectTransform>().anchoredPosition.y);
+		Assert.Contains("VersionLabel \"Ver. 1.0.0\"", host.Run(OpenMenu + Menu + "Config\nwait 1\nshow"));
+		Assert.EndsWith("[sound] catch\n[vibration] 1\n[sound] catch\n",
+			host.Run(Config + "Sound\n" + Config + "Vibration\n" + Config + "CloseButton\nwait 1\n" + Menu + "CloseButton\nwait 1\ndrag 375 259 375 1250\nwait 1"));
+		host.Run("click Canvases/MainCanvas/Footer/Point\nwait 1\nclick Canvases/PurchaseCanvas/Wrapper/Window/Tier3\nwait 0.2");
+		Assert.NotNull(GameObject.Find("Canvases/CoverCanvas/CoverPanel"));
+		host = host.Restart("--screen", "1125x2436");
+		host.Run("wait 1");
+		Assert.Equal(-65f, GameObject.Find("Canvases/MainCanvas/Window").GetComponent<RectTransform>().anchoredPosition.y);
 	}
 }

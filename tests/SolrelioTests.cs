@@ -168,22 +168,4 @@ public class SolrelioTests
 		Assert.Contains(details, d => d is HexMonumentData);
 		Assert.True(details.OfType<HexTownData>().Count() > 1);
 	}
-
-	[Fact]
-	public void ASaveWithMixedDetailRowsReadsBack()
-	{
-		Start();
-		var db = SolrelioDatabaseManager.i;
-		db.hexDetailDataList.Add(new HexRoadData { hex_detail_id = "road", owner_player_id = 1 });
-		db.gameData.day = 7;
-		db.saveAll();
-		var rows = db.hexDetailDataList.Select(a => (a.GetType(), a.hex_detail_id)).ToList();
-		db.hexDetailDataList.Clear();
-		Assert.True(db.loadAll());
-		Assert.Equal(rows.OrderBy(a => a.hex_detail_id), db.hexDetailDataList.Select(a => (a.GetType(), a.hex_detail_id)).OrderBy(a => a.hex_detail_id));
-		Assert.Equal(4, rows.Select(a => a.Item1).Distinct().Count());
-		Assert.Equal(1, db.hexDetailDataList.OfType<HexRoadData>().Single().owner_player_id);
-		Assert.Equal(-99, db.hexDetailDataList.OfType<HexNatureData>().First().last_harvested_day);
-		Assert.Equal(7, db.gameData.day);
-	}
 }

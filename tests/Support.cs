@@ -1,7 +1,6 @@
 // Starts a game the way the host does (same options, scenes and frame clock), with a fresh save folder per test.
 using System;
 using System.IO;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -45,13 +44,24 @@ public static class Play
 		return host;
 	}
 
-	/// <summary>Runs host commands, one a line; fails on any script error they raise.</summary>
+	/// <summary>Runs host commands, one a line, and returns all the host prints; fails on any script error they raise,
+	/// a button that is not there or a mistyped command.</summary>
 	public static string Run(this Host host, string commands)
 	{
-		var output = new StringBuilder();
-		foreach (var line in commands.Split('\n')) output.Append(host.Execute(line));
-		Assert.DoesNotContain("[error]", output.ToString());
-		return output.ToString();
+		var output = new StringWriter();
+		var stdout = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			foreach (var line in commands.Split('\n')) output.Write(host.Execute(line));
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+		foreach (var fault in new[] { "[error]", "no active button at", "unknown command" })
+			Assert.DoesNotContain(fault, output.ToString());
+		return output.ToString().Replace("\r", "");
 	}
 
 	public static string Screen(this Host host) => host.Run("show");

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UI = UnityEngine.UI;
+using Solrelio;
 using Lanlemex.UIModule;
 
 namespace Lanlemex

@@ -8,8 +8,6 @@ namespace Solrelio
 	/// </summary>
 	public interface IHexActionable
 	{
-		bool canAction(GameObject meeple);
-		void action(GameObject meeple, Action callback);
 	}
 
 	/// <summary>
@@ -41,6 +39,5 @@ namespace Solrelio
 	/// </summary>
 	public interface ICardRendable
 	{
-		void render(DialogRowAbstact row);
 	}
 }

@@ -7,7 +7,7 @@ namespace Tack
 	public static class RankingUtility
 	{
 		/// <summary>Leaderboard of the best score.</summary>
-		const string BEST_SCORE_BOARD = "app.flow.favo.ranking.best_score";
+		const string BEST_SCORE_BOARD = "best_score";
 
 		public static void ShowLeaderboardUI()
 		{

@@ -1,9 +1,8 @@
 // Stands in for the engine's ads library (UnityEngine.Advertisements), as src/ObroLin/UnityAdsWrapper.cs calls it
 // (called members only). An ad is always ready and a shown ad finishes: nothing is displayed; the show is
-// recorded and printed ("[ads] show <placement>") and options.resultCallback(ShowResult.Finished) follows on
+// printed ("[ads] show <placement>") and options.resultCallback(ShowResult.Finished) follows on
 // the next frame, so reward paths run.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -16,14 +15,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>The placements shown, in order (null placement: "default"). Cleared by Engine.Reset.</summary>
-        public static readonly List<string> Shown = new List<string>();
-
-        static Advertisement()
-        {
-            Engine.Resetting += () => Shown.Clear();
-        }
-
         public static bool isSupported => true;
         /// <summary>Nothing to start: the ads are always ready.</summary>
         public static void Initialize(string gameId, bool testMode = false) { }
@@ -32,9 +23,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            string placement = placementId ?? "default";
-            Shown.Add(placement);
-            Console.Out.WriteLine("[ads] show " + placement);
+            Console.Out.WriteLine("[ads] show " + (placementId ?? "default"));
             var callback = showOptions?.resultCallback;
             if (callback != null) Engine.NextFrame(() => callback(ShowResult.Finished));
         }

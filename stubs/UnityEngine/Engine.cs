@@ -113,7 +113,6 @@ namespace UnityEngine
             Camera.allCamerasList.Clear();
             Collider2D.all.Clear();
             SceneManagement.SceneManager.activeSceneName = "";
-            Application.OpenedURLs.Clear();
             Errors.Clear();
         }
 

@@ -28,15 +28,9 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         internal int maxParticlesRaw = 1000;
-        bool playing;
         public Color startColor = Color.white;
-        public bool isPlaying => playing;
-
-        /// <summary>Plays this system and the systems below it.</summary>
-        public void Play()
-        {
-            foreach (var ps in GetComponentsInChildren<ParticleSystem>(true)) ps.playing = true;
-        }
+        /// <summary>Nothing is drawn.</summary>
+        public void Play() { }
 
         public MainModule main => new MainModule(this);
 

@@ -32,16 +32,12 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
+        OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16,
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+        English, Japanese,
     }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
@@ -56,15 +52,13 @@ namespace UnityEngine
             get { Directory.CreateDirectory(dataPath); return dataPath; }
             set => dataPath = value;
         }
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.IPhonePlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        /// <summary>Every URL opened, in order (also printed as "OpenURL: url").</summary>
-        public static readonly List<string> OpenedURLs = new List<string>();
+        /// <summary>Printed as "OpenURL: url".</summary>
         public static void OpenURL(string url)
         {
-            OpenedURLs.Add(url);
             Console.Out.WriteLine("OpenURL: " + url);
         }
     }
@@ -118,7 +112,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         internal static readonly List<Camera> allCamerasList = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         internal override void EngineAwake() { if (!allCamerasList.Contains(this)) allCamerasList.Add(this); }

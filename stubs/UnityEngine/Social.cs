@@ -1,6 +1,6 @@
 // Stand-in for the engine's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): the platform's game
 // service (Game Center / Play Games) with its leaderboards. Headless: the player signs in at once; reported scores
-// are recorded in order and printed; showing the leaderboard prints the best score of each board.
+// are kept and printed; showing the leaderboard prints the best score of each board.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,13 +32,11 @@ namespace UnityEngine
         static readonly LocalUser user = new LocalUser();
 
         /// <summary>Every reported score, in order, as (leaderboard, score).</summary>
-        public static readonly List<(string board, long score)> Reported = new List<(string, long)>();
-        /// <summary>How often the leaderboard UI was shown.</summary>
-        public static int LeaderboardShown { get; private set; }
+        static readonly List<(string board, long score)> reported = new List<(string, long)>();
 
         static Social()
         {
-            Engine.Resetting += () => { Reported.Clear(); LeaderboardShown = 0; user.authenticated = false; };
+            Engine.Resetting += () => { reported.Clear(); user.authenticated = false; };
         }
 
         public static ILocalUser localUser => user;
@@ -48,7 +46,7 @@ namespace UnityEngine
             bool ok = user.authenticated;
             if (ok)
             {
-                Reported.Add((board, score));
+                reported.Add((board, score));
                 Console.Out.WriteLine("[leaderboard] report " + board + " " + score);
             }
             callback?.Invoke(ok);
@@ -56,9 +54,8 @@ namespace UnityEngine
 
         public static void ShowLeaderboardUI()
         {
-            LeaderboardShown++;
             Console.Out.WriteLine("[leaderboard] show");
-            foreach (var g in Reported.GroupBy(r => r.board))
+            foreach (var g in reported.GroupBy(r => r.board))
                 Console.Out.WriteLine("[leaderboard] " + g.Key + ": best " + g.Max(r => r.score));
         }
     }

@@ -26,13 +26,9 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple = 0, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Radial360 = 4 }
 
         float _fillAmount = 1f;
         public Sprite sprite;
-        public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
 
         /// <summary>Clamped to 0..1 like the engine.</summary>
         public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }

@@ -5,6 +5,5 @@ namespace Cultivation.PanelModule
 	/// </summary>
 	public enum PanelType
 	{
-		NONE,
 	}
 }

@@ -42,14 +42,6 @@ namespace Solrelio.UIModule{
 		void Update () {
 		}
 
-		void onHarvestAnimationEnd () {
-			GetComponentInParent<HexModule.HexRenderer> ().renderOpenedSprite ();
-		}
-
-		void onUseMaterials () {
-			onHarvestAnimationEnd ();
-		}
-
 		void render () {
 			current_per = 0.7f;
 
