@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Solrelio;
 using Solrelio.GameModule;
+using Solrelio.MeepleModule;
 using Solrelio.PlannerModule;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,7 +46,7 @@ public class SolrelioTests
 	public void S2FiveMovesEndTheDay()
 	{
 		var host = Start();
-		host.Run(Tap(West));
+		host.Run(Tap(West, Spring));
 		Assert.Equal("4", Balloon());
 		Assert.Equal(3, Lit(host));
 		Assert.Contains("TitleLabel \"2 / 30ターン目\"", host.Run(Tap(NorthWest, West, NorthWest) + "tap " + West + "\nwait 1\nshow"));
@@ -116,6 +117,7 @@ public class SolrelioTests
 		Assert.Contains("NameLabel \"井戸\"", screen);
 		Assert.Equal(("2", "0", 8), (Stock("10"), Stock("20"), Score()));
 		Assert.Equal("3", Balloon());
+		Assert.DoesNotContain("CardListView\n    Panel", host.Run(Tap(Rock2, Spring) + "show"));
 	}
 
 	[Fact]
@@ -128,6 +130,8 @@ public class SolrelioTests
 		Assert.Equal("5", Balloon());
 		Assert.Contains("HEX_0_0 @475,667", host.Run("drag 483 667 583 667\nshow"));
 		Assert.Contains("HEX_0_0 @482,667", host.Run("zoom 1\nshow"));
+		host.Run(string.Concat(Enumerable.Repeat("zoom 1\n", 20)));
+		Assert.True(Camera.main.orthographicSize > 0);
 	}
 
 	[Fact]
@@ -167,5 +171,21 @@ public class SolrelioTests
 		Assert.All(hexes.Where(h => h.hex_type != HexType.PLAIN), h => Assert.Single(details, d => d.hex_detail_id == h.hex_detail_id));
 		Assert.Contains(details, d => d is HexMonumentData);
 		Assert.True(details.OfType<HexTownData>().Count() > 1);
+		foreach (var players in new[] { 3, 4 })
+		{
+			plan = MapPlanner.makeMapPlan(players);
+			hexes = MapLoggic.makeHexAbstractDataList(plan);
+			MapLoggic.makeHexDetailDataList(hexes, plan);
+			Assert.Equal(players * 7, hexes.Count(h => h.open_status == HexOpenStatus.OPEN));
+		}
+	}
+
+	[Fact]
+	public void TheDayActionIndexCountsTheTurnPlayerOnly()
+	{
+		var meeples = Enumerable.Range(1, 3).Select(i => new GameObject("MEEPLE_" + i).AddComponent<Meeple>()).ToList();
+		meeples.ForEach(m => m.playerData = new PlayerData { order_index = meeples.IndexOf(m) + 1, action_count = 5 });
+		Assert.Equal(2, MeepleLoggic.getDayActionIndex(meeples, new GameData { turn_index = 0, action_index = 2 }));
+		Assert.Equal(7, MeepleLoggic.getDayActionIndex(meeples, new GameData { turn_index = 1, action_index = 2 }));
 	}
 }

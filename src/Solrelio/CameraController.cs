@@ -70,8 +70,9 @@ namespace Solrelio {
 			}
 
 			float v = getVertical ();
-			if (v > 0) {
-				// Each frame the axis is held changes the size by 0.5; positive input zooms in.
+			if (v > 0 && GetComponent<Camera> ().orthographicSize > 0.5F) {
+				// Each frame the axis is held changes the size by 0.5; positive input zooms in, down
+				// to a size of 0.5.
 				GetComponent<Camera> ().orthographicSize -= 0.5F;
 			}
 

@@ -74,6 +74,10 @@ namespace Solrelio
             roadRow.transform.Find("Icon").GetComponent<Image>().sprite = SpriteFinder.getSprite(text);
             roadRow.transform.Find("NeedMaterialLabel").GetComponent<Text>().text = cultivateRow.message;
             roadRow.transform.Find("NeedTurnLabel").GetComponent<Text>().text = string.Empty;
+            if (!cultivateRow.canClick)
+            {
+                roadRow.GetComponent<Button>().interactable = false;
+            }
             return roadRow;
         }
 
@@ -90,6 +94,10 @@ namespace Solrelio
             roadRowObj.transform.Find("Icon").GetComponent<Image>().sprite = SpriteFinder.getSprite(text);
             roadRowObj.transform.Find("NeedMaterialLabel").GetComponent<Text>().text = roadRow.need_material;
             roadRowObj.transform.Find("NeedTurnLabel").GetComponent<Text>().text = string.Empty;
+            if (!roadRow.canClick)
+            {
+                roadRowObj.GetComponent<Button>().interactable = false;
+            }
             return roadRowObj;
         }
 

@@ -68,16 +68,16 @@ namespace Solrelio
             if(player_count == 3)
             {
                 result.Add(new Vector2(-2, 2));
-                result.Add(new Vector2(2, 2));
+                result.Add(new Vector2(1, 1));
                 result.Add(new Vector2(2, -2));
             }
 
             if (player_count == 4)
             {
                 result.Add(new Vector2(-2, 2));
-                result.Add(new Vector2(2, 2));
-                result.Add(new Vector2(0, -2));
-                result.Add(new Vector2(4, -2));
+                result.Add(new Vector2(1, 1));
+                result.Add(new Vector2(-1, -1));
+                result.Add(new Vector2(2, -2));
             }
 
             return result;

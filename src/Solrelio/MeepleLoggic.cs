@@ -43,19 +43,18 @@ namespace Solrelio
             int turn_index = gameData.turn_index;
             int action_index = gameData.action_index;
 
-            // Players before turn_index count all their actions. Every other player adds
-            // action_index, including those who have not moved yet, so with three later players
-            // action_index is counted three times.
+            // turn_index is the place of the turn's player in the order. Players before it count
+            // all their actions, the turn's player adds action_index and later players nothing.
             List<Meeple> meepleAllOrder = meepleList.OrderBy(a => a.playerData.order_index).ToList();
 
             //今までに動いたプレイヤーの動いた数を考慮する
             foreach (Meeple meeple in meepleAllOrder)
             {
-                if (meeple.playerData.order_index < turn_index)
+                if (meepleAllOrder.IndexOf(meeple) < turn_index)
                 {
                     result = result + meeple.playerData.action_count;
                 }
-                else
+                else if (meepleAllOrder.IndexOf(meeple) == turn_index)
                 {
                     result = result + action_index;
                 }

@@ -44,14 +44,14 @@ namespace Solrelio.HexModule {
                 row.description = develop_master.description;
                 row.title = name + "を建設";
 
-                // A row is affordable only if the team total covers every required material. One
-                // short material disables the whole row.
+                // A row is affordable only if the player's own stock covers every required material.
+                // One short material disables the whole row.
                 foreach (MaterialAmount material_amount in develop_master.requireMaterialList) {
                     MaterialMaster material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
                     MaterialMaster amount_material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
                     row.need_material_id_list.Add(material_master.material_master_id);
                     row.need_material_count_list.Add(material_amount.amount);
-                    int hasAmount = MaterialLoggic.getMaterialAmountTeam(team_id, ManagerBase<SolrelioDatabaseManager>.i.playerDataList, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, amount_material_master);
+                    int hasAmount = ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == amount_material_master.material_master_id).Sum(a => a.amount);
 
                     if(hasAmount < material_amount.amount) {
                         canClick = false;
@@ -80,12 +80,13 @@ namespace Solrelio.HexModule {
         }
         
 		/// <summary>
-		/// When no action is possible the card list is hidden first. Action still runs afterwards,
-		/// but it returns early for non-owners.
+		/// When no action is possible the card list is hidden and nothing else is done; collect
+		/// reports the arrival.
 		/// </summary>
 		public void forceAction(GameObject meeple,  Action callback) {
             if (!this.canAction(meeple)) {
                 GameObject.FindObjectOfType<UIModule.CardListView>().hide();
+                return;
             }
 
             this.action(meeple, callback);
@@ -216,7 +217,7 @@ namespace Solrelio.HexModule {
                     MaterialMaster amount_material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
                     row.need_material_id_list.Add(material_master.material_master_id);
                     row.need_material_count_list.Add(material_amount.amount);
-                    int hasAmount = MaterialLoggic.getMaterialAmountTeam(team_id, ManagerBase<SolrelioDatabaseManager>.i.playerDataList, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, amount_material_master);
+                    int hasAmount = ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == amount_material_master.material_master_id).Sum(a => a.amount);
 
                     if(hasAmount < material_amount.amount) {
                         canClick = false;
@@ -245,8 +246,8 @@ namespace Solrelio.HexModule {
                 // checks compare against.
                 nature_data.develop_id = develop_master.develop_id;
 
-                // Affordability was checked on team totals, but the cost is taken from the acting
-                // player's own stock only. That stock can therefore go below zero.
+                // The cost is taken from the acting player's own stock, which the rows were checked
+                // against.
                 foreach (MaterialAmount material_amount in develop_master.requireMaterialList) {
                     MaterialMaster material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
                     MaterialPlayerData materialPlayerData = MaterialLoggic.getMaterialPlayerData(player_id, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, material_master);

@@ -16,6 +16,7 @@ namespace Solrelio.HexModule {
         public void forceAction(GameObject meeple,  Action callback) {
             if (!this.canAction(meeple)) {
                 GameObject.FindObjectOfType<CardListView>().hide();
+                return;
             }
 
             this.action(meeple, callback);
@@ -23,7 +24,7 @@ namespace Solrelio.HexModule {
 
         /// <summary>
         /// Turns the tile into a road without a dialog and without taking materials. The callback
-        /// is called once right away and once more after the level-up animation.
+        /// is called after the level-up animation.
         /// </summary>
         public void _action(GameObject meeple, Action callback) {
             Hex hex = this.GetComponent<Hex>();
@@ -59,7 +60,6 @@ namespace Solrelio.HexModule {
             // This component is removed at once, so the tile no longer acts as plain. The pending
             // level-up callback still runs.
             GameObject.Destroy(this.GetComponent<HexPlain>());
-            callback();
         }
 
         /// <summary>
@@ -116,15 +116,15 @@ namespace Solrelio.HexModule {
                 foreach (MaterialAmount material_amount in materialAmountList) {
                     MaterialMaster material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
                     MaterialMaster amount_material_master = SolrelioMasterManager.materialMasterList.First(a => a.material_master_id == material_amount.material_master_id);
-                    // The road row is disabled when the team total for any road material is below
-                    // its amount.
+                    // The road row is disabled when the player's own stock of any road material, from
+                    // which it is paid, is below its amount.
                     MaterialPlayerData has_material = ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == material_amount.material_master_id && a.amount >= material_amount.amount).FirstOrDefault();
 
                     int hasAmount = MaterialLoggic.getMaterialAmountTeam(team_id, ManagerBase<SolrelioDatabaseManager>.i.playerDataList, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, amount_material_master);
                     roadRow.need_material_id_list.Add(material_master.material_master_id);
                     roadRow.need_material_count_list.Add(material_amount.amount);
 
-                    if (hasAmount < material_amount.amount) {
+                    if (has_material == null) {
                         roadRow.canClick = false;
                     }
                 }
@@ -181,7 +181,7 @@ namespace Solrelio.HexModule {
                         MaterialMaster material_master = MaterialLoggic.getMaterialMaster(SolrelioMasterManager.materialMasterList, material_amount);
                         MaterialPlayerData materialPlayerData = MaterialLoggic.getMaterialPlayerData(player_id, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, material_master);
                         // As with developments, the road cost is taken from the acting player's
-                        // own stock, not from the team.
+                        // own stock, which the row's check covers.
                         materialPlayerData.amount -= material_amount.amount;
                     }
 

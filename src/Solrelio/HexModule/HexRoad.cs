@@ -179,9 +179,6 @@ namespace Solrelio.HexModule
 
           // Removing the road component stops this hex from offering the road action again.
           Destroy(this.GetComponent<HexRoad>());
-          // Called right away as well as after the level-up, so callback runs twice on the build
-          // path.
-          callback();
         }
         else { callback(); }
       });

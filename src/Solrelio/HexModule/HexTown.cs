@@ -52,10 +52,9 @@ namespace Solrelio.HexModule {
                                   .Where(a=> a.material_master_id == materialAmount.material_master_id).First<MaterialMaster>();
                     row.need_material_id_list.Add(aMaterialMaster.material_master_id);
                     row.need_material_count_list.Add(materialAmount.amount);
-                    // Availability here is counted across the whole team, while the purchase check
-                    // in action uses only this player's own stock, so a row can look clickable yet
-                    // fail on click.
-                    int n = MaterialLoggic.getMaterialAmountTeam(team_id, SolrelioDatabaseManager.i.playerDataList, SolrelioDatabaseManager.i.materialPlayerDataList, aMaterialMaster);
+                    // Availability is counted on this player's own stock, as the purchase check in
+                    // action does.
+                    int n = SolrelioDatabaseManager.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == aMaterialMaster.material_master_id).Sum(a => a.amount);
                     if(n < materialAmount.amount){
                         canDo = false;
                     }
@@ -216,7 +215,7 @@ namespace Solrelio.HexModule {
                                   .Where(a=> a.material_master_id == materialAmount.material_master_id).First<MaterialMaster>();
                     row.need_material_id_list.Add(aMaterialMaster.material_master_id);
                     row.need_material_count_list.Add(materialAmount.amount);
-                    int n = MaterialLoggic.getMaterialAmountTeam(team_id, SolrelioDatabaseManager.i.playerDataList, SolrelioDatabaseManager.i.materialPlayerDataList, aMaterialMaster);
+                    int n = SolrelioDatabaseManager.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == aMaterialMaster.material_master_id).Sum(a => a.amount);
                     if(n < materialAmount.amount){
                         canDo = false;
                     }

@@ -73,8 +73,8 @@ namespace Solrelio.MeepleModule {
             }
 
             int cost = HexLoggic.getDistance(new Vector2(playerData.x, playerData.y), new Vector2(hexData.x, hexData.y));
-            // 9999 is the distance limit used here for a reachable tile.
-            if(cost < 9999){ // 隣接しているか
+            // Only a neighbouring tile, one step away, can be reached.
+            if(cost == 1){ // 隣接しているか
                 FindObjectOfType<HexLightupManager>().hide();
                 hexObject.GetComponent<Hex>().open(()=>{
                     // Input is blocked during the move; the move itself starts only after the open
