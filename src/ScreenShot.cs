@@ -49,6 +49,7 @@ public class ScreenShot : MonoBehaviour
 
 		// PNG保存
 		var pngData = tex.EncodeToPNG();
+		Destroy(tex);
 		var screenShotPath = this._getRectScreenShotPath();
 
 		File.Delete(screenShotPath);

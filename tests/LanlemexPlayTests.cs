@@ -62,6 +62,8 @@ public class LanlemexPlayTests
 		Assert.Equal(3, Regex.Matches(screen, "LevelLabel \"1\"\n *HaveCountLabel \"0 / 10\"").Count);
 		Assert.Matches("ScoreLabel \"0\"\n *BestScoreLabel \"0\"", screen);
 		Assert.Contains("PointLabel \"100\"", screen);
+		var deck = UnitDeck.getDeck().natureList;
+		Assert.Contains(Enumerable.Range(1, deck.Count - 1), i => deck[i] == deck[i - 1]);
 		screen = Play.Start("lanlemex", Play.Saves("IS_AGREED_POLICY", "true")).Run("wait 3\nshow");
 		Assert.Contains("TutorialCanvas(Clone)\n  Helper", screen);
 		Assert.Equal(37, Regex.Matches(screen, @"\n  HEX_-?\d_-?\d_ @").Count);
@@ -79,6 +81,7 @@ public class LanlemexPlayTests
 		Assert.Equal(2, Filled.Length);
 		var screen = host.Run(Drag(0, 0, 1) + "\nwait 0.5\nshow");
 		Assert.Contains("ComboCanvas(Clone)\n  Label \"×", screen);
+		Assert.True(GameObject.Find("ComboCanvas(Clone)/Label").transform.localScale.x > 0.5f);
 		screen = host.Run("wait 2\nshow");
 		Assert.True(Score > 0);
 		Assert.Matches($"ScoreLabel \"{Score}\"\n *BestScoreLabel \"{Score}\"", screen);
@@ -113,7 +116,17 @@ public class LanlemexPlayTests
 		Assert.IsType<ActionableState>(GameStateManager.i.state);
 		Assert.Equal(3, Filled.Length);
 		Assert.All(Filled, a => Assert.NotNull(a.develop_id));
+		Assert.All(DatabaseManager.i.levelDataList, a => Assert.Equal(2, a.level));
 		Assert.Equal(1, DatabaseManager.i.userData.revival_count_free);
+	}
+
+	[Fact]
+	public void ARevivalSkipsAColourWithNoTileOnTheBoard()
+	{
+		var host = Start(Board(true, (from x in Enumerable.Range(-3, 7) from y in Enumerable.Range(-3, 7) from v in new[] { x, y, 1 + (x & 1) * 2 } select v).ToArray()));
+		host.Run("wait 3\n" + Revival + "OKButton\nwait 9");
+		Assert.IsType<ActionableState>(GameStateManager.i.state);
+		Assert.Equal(new[] { NatureType.RED, NatureType.BLUE }, Filled.Select(a => a.natureType).OrderBy(a => a));
 	}
 
 	[Fact]
@@ -122,6 +135,16 @@ public class LanlemexPlayTests
 		var host = Start(Board(true), new[] { "FAVO_PermanentUserData", "{\"revival_count_free\":3}", "FAVO_PermanentPointData", "{\"point\":1000}" });
 		Assert.Contains("PriceLabel \"300\"", host.Run("wait 3\nshow"));
 		host.Run(Revival + "OKButton\nwait 1");
+		Assert.Equal(700, Object.FindObjectOfType<PointModel>().getPoint());
+		Assert.IsType<LevelupForceState>(GameStateManager.i.state);
+	}
+
+	[Fact]
+	public void AnOfferTappedWhileItOpensChargesOnceAndRevives()
+	{
+		var host = Start(Board(true), new[] { "FAVO_PermanentUserData", "{\"revival_count_free\":3}", "FAVO_PermanentPointData", "{\"point\":1000}" });
+		for (int i = 0; i < 50 && GameObject.Find("Canvases/RevivalRewardCanvas/Wrapper") == null; i++) host.Run("wait 0.1");
+		host.Run(Revival + "OKButton\nwait 1\n" + Revival + "OKButton\nwait 1");
 		Assert.Equal(700, Object.FindObjectOfType<PointModel>().getPoint());
 		Assert.IsType<LevelupForceState>(GameStateManager.i.state);
 	}

@@ -51,10 +51,10 @@ public class LanlemexUiTests
 		Assert.Contains("DebugText \"No CanPut\"", screen);
 		var lit = Object.FindObjectsOfType<HexDummy>().Select(d => d.transform.position);
 		Assert.Contains(GameObject.Find("HEX_OBJECT_LIST/HEX_-1_3_").transform.position, lit);
-		host.Run("drag 375 259 335 639\nwait 2\ntap 375 259\nwait 1.5\ndrag 375 259 456 590\nwait 4\ndrag 153 259 335 574\nwait 0.5");
+		host.Run("drag 375 259 335 639\nwait 2\ntap 375 259\nwait 1.5\ndrag 375 259 456 590\nwait 4\ndrag 597 259 497 541\nwait 0.5");
 		Assert.Contains("Label \"×2\"", host.Screen());
 		Assert.Contains("Title \"Combo!\"", host.Run("wait 2\nshow"));
-		host.Run(DialogButton + "\nwait 1\ndrag 375 259 335 492\nwait 3\ndrag 153 259 254 411\nwait 4");
+		host.Run(DialogButton + "\nwait 1\ndrag 153 259 497 443\nwait 4");
 		Assert.Contains("Title \"Level up!\"", host.Screen());
 		Assert.True(SaveWrapper.getData<PermanentTutorialData>("FAVO_PermanentTutorialData").begginer);
 		Assert.Contains("MenuContainer", host.Run(DialogButton + "\nwait 1\n" + OpenMenu + "show"));
@@ -136,6 +136,10 @@ public class LanlemexUiTests
 		Assert.IsType<StopState>(State);
 		host.Run(DialogButton + "\nwait 1");
 		Assert.Equal(DialogManager.BUTTON_TYPE.CANCEL, pressed);
+		Assert.Null(Object.FindObjectOfType<UIDialogCanvas>());
+		Assert.IsType<ActionableState>(State);
+		Object.FindObjectOfType<DialogManager>().add(param);
+		host.Run("wait 0.2\n" + DialogButton + "\nwait 1\n" + DialogButton + "\nwait 1");
 		Assert.Null(Object.FindObjectOfType<UIDialogCanvas>());
 		Assert.IsType<ActionableState>(State);
 	}

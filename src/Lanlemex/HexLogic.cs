@@ -136,9 +136,8 @@ namespace Lanlemex
         }
 
         /// <summary>
-        /// Returns every non-NONE tile of the target colour. targetHexData only holds the highest
-        /// mergePlus tile, and only its colour is used. If no tile has that colour it stays null
-        /// and the second loop throws.
+        /// Returns every non-NONE tile of the target colour, or none if no tile has that colour.
+        /// targetHexData only holds the highest mergePlus tile and is not used for the result.
         /// </summary>
         public static List<GameObject> getMostMergedHexObjectList(List<GameObject> hexObjectList, NatureType targetNatureType)
         {
@@ -177,7 +176,7 @@ namespace Lanlemex
                 {
                     continue;
                 }
-                if (hexData.natureType == targetHexData.natureType)
+                if (hexData.natureType == targetNatureType)
                 {
                     result.Add(hexObject);
                 }

@@ -24,6 +24,8 @@ namespace Lanlemex
         {
             if (is_indicator_visible)
             {
+                // A fade-out from a stop within the last second would outlast this fade-in.
+                loading.DOKill();
                 loading.DOFade(1.0f, 0.3f);
             }
             // The cover panel is shown even when the spinner stays hidden.

@@ -165,7 +165,6 @@ namespace Lanlemex
 
         public static NatureType convertStringToNatureType(string nature_type)
         {
-            // "yellow" is not matched here and returns NONE.
             switch (nature_type)
             {
                 case "green":
@@ -176,6 +175,9 @@ namespace Lanlemex
 
                 case "red":
                     return NatureType.RED;
+
+                case "yellow":
+                    return NatureType.YELLOW;
 
                 default:
                     return NatureType.NONE;

@@ -112,6 +112,8 @@ public IGameState update(GameStateManager m){
 _time+=Time.deltaTime;if(faze==Faze.START&&_time>0.7f){sweepObject=m.visitorEffectManager.createSweep();
 // The merged group chosen is the largest one of the current nature type, taken from natureIndex.
 changeFaze(Faze.LEVELUP);}if(faze==Faze.LEVELUP&&_time>0.5f){List<GameObject>hexObjectList=m.mapManager.getHexObjectList();List<NatureType>typeList=UnitLogic.getNatureTypeList();NatureType type=typeList[natureIndex];List<GameObject>mostMergedHexObjectList=HexLogic.getMostMergedHexObjectList(hexObjectList,type);
+// A colour with no tile on the board has nothing to merge and is skipped.
+if(mostMergedHexObjectList.Count==0){changeFaze(Faze.IDLE_02);return null;}
 // IDLE_01 does nothing; only setUnitObject, which switches to MERGE, can move the state on from
 // here.
 m.gaugeManager.levelupForce(mostMergedHexObjectList);m.unitManager.createUnitObjectForce(mostMergedHexObjectList);changeFaze(Faze.IDLE_01);}if(faze==Faze.IDLE_01){

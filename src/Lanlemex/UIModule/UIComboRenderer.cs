@@ -26,9 +26,10 @@ namespace Lanlemex.UIModule
                 label.text += "!";
             }
 
-            // Starts almost invisible in size, springs up to its end position, then shrinks, fades
-            // out and destroys itself.
+            // Starts almost invisible in size, springs up to full size and its end position, then
+            // shrinks, fades out and destroys itself.
             label.transform.DOScale(0.01f, 0);
+            label.transform.DOScale(1.0f, 0.7f).SetEase(Ease.OutBack);
             label.DOFade(1.0f, 0.05f);
             label.rectTransform.DOAnchorPosY(add, 0.7f).SetEase(Ease.OutBack).OnComplete(() =>
             {

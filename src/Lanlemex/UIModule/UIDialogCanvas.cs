@@ -156,6 +156,8 @@ namespace Lanlemex.UIModule
 
         button.GetComponent<Button>().onClick.AddListener(
           () => {
+            // A tap while the show or close tween runs is ignored, as close could not run then.
+            if(is_moving) return;
             // Disabling the button stops a second tap from firing the callback twice during the
             // close tween.
             button.GetComponent<Button>().enabled = false;
@@ -170,17 +172,16 @@ namespace Lanlemex.UIModule
       }
       if( param.special == "combo" )
       {
-        // The 0.1 s delay lets the show tween start first; FindObjectOfType picks whichever dialog
-        // is found, not necessarily this one.
+        // The 0.1 s delay lets the show tween start first.
         SingletonMonoBehaviour<GameUtil>.Instance.wait( 0.1f, () => {
-          GameObject.FindObjectOfType<UIDialogCanvas>().showComboAnimation(true);
+          this.showComboAnimation(true);
         });
       }
 
       if( param.special == "merge" )
       {
         SingletonMonoBehaviour<GameUtil>.Instance.wait( 0.1f, () => {
-          GameObject.FindObjectOfType<UIDialogCanvas>().showMergeAnimation(true);
+          this.showMergeAnimation(true);
         });
       }
 

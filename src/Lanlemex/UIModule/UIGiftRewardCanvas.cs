@@ -87,6 +87,8 @@ namespace Lanlemex.UIModule {
                 Debug.Log("Movie Reward");
                 break;
             case "CloseButton":
+                // Skipped while a tween runs: close would not run, and the restart must not either.
+                if (is_moving) break;
                 close ();
 
                 // Restart waits 0.5 s, the length of the close tween, so the dialog finishes

@@ -182,9 +182,7 @@ namespace Lanlemex.UIModule
             // レベルアップエフェクト
             ManagerBase<VisitorEffectManager>.i.gaugeLevelUp(this);
 
-            // Unlike levelup(), no material is subtracted and attachLevel() is not called.
-            // nextLevel below is therefore the current level, and unit data is created for the
-            // current level's develop master.
+            // Unlike levelup(), no material is subtracted; the level is still raised below.
             MaterialAmount requireAmount = DevelopLogic.getRequireMaterialOne(this.developMaster);
 
 
@@ -192,6 +190,8 @@ namespace Lanlemex.UIModule
             MaterialMaster requireMaterialMaster = MaterialLogic.getMaterialMasterFromMaterialAmount(MasterManager.materialMasterList, requireAmount);
             int requirePlayerId = PlayerLogic.getPlayerId();
             MaterialPlayerData requireMaterialPlayerData = MaterialLogic.getMaterialPlayerData(requirePlayerId, ManagerBase<DatabaseManager>.i.materialPlayerDataList, requireMaterialMaster);
+
+            this.attachLevel();
 
             // 次の開発マスターとユニットデータ
             int nextLevel = this.getLevel();

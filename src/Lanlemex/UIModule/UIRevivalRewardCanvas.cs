@@ -214,6 +214,10 @@ namespace Lanlemex.UIModule {
 
 		 **************************/
 		public void onClickButton(GameObject button) {
+			// A tap while the show or close tween runs is ignored, as close could not run then.
+			if (is_moving) {
+				return;
+			}
 			switch (button.name) {
 				case "MovieRewardButton":
 				case "OKButton":

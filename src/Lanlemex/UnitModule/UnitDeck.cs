@@ -67,12 +67,13 @@ public class UnitDeck : MonoBehaviour {
         private void createAddNatureList () {
             List<NatureType> tmpNatureList = new List<NatureType> ();
             List<NatureType> natureTypeList = UnitLogic.getNatureTypeList ();
-            // Appends 52 entries that cycle through the kinds in order, unshuffled; with 4 kinds
-            // that is 13 of each.
+            // Appends 52 entries that cycle through the kinds, shuffled like the count bag; with 4
+            // kinds that is 13 of each.
             for (int k = 0; k < 52; k++) {
                 NatureType n = natureTypeList[k % natureTypeList.Count];
                 tmpNatureList.Add (n);
             }
+            tmpNatureList.Shuffle ();
 
             foreach (NatureType natureType in tmpNatureList) {
                 natureList.Add (natureType);

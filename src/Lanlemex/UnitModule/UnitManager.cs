@@ -253,7 +253,7 @@ namespace Lanlemex.UnitModule {
 						hexData.hexType = HexType.NONE;
 						hexData.develop_id = null;
 						hexData.mergePlus = 0;
-						if (hexData.develop_id == null) {
+						if (_hexData.develop_id == null) {
 							GameObject dummy = ManagerBase<VisitorEffectManager>.i.createMergeDummy(_o);
 							harvestDummies.Add(dummy);
 						}
