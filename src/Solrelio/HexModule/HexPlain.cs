@@ -120,11 +120,11 @@ namespace Solrelio.HexModule {
                     // which it is paid, is below its amount.
                     MaterialPlayerData has_material = ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == material_amount.material_master_id && a.amount >= material_amount.amount).FirstOrDefault();
 
-                    int hasAmount = MaterialLoggic.getMaterialAmountTeam(team_id, ManagerBase<SolrelioDatabaseManager>.i.playerDataList, ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList, amount_material_master);
+                    int hasAmount = ManagerBase<SolrelioDatabaseManager>.i.materialPlayerDataList.Where(a => a.player_id == player_id && a.material_master_id == amount_material_master.material_master_id).Sum(a => a.amount);
                     roadRow.need_material_id_list.Add(material_master.material_master_id);
                     roadRow.need_material_count_list.Add(material_amount.amount);
 
-                    if (has_material == null) {
+                    if (hasAmount < material_amount.amount) {
                         roadRow.canClick = false;
                     }
                 }
