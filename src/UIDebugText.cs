@@ -36,8 +36,7 @@ public class UIDebugText : MonoBehaviour {
   void onDebug(NotificationCenter.Notification n)
   {
     // The payload must carry a string under "message", as built by makeTable.
-    var message = (string)n.data["message"];
-    this.render(message);
+    this.render((string)n.data["message"]);
   }
 
   public static Hashtable makeTable(string mes)
