@@ -90,8 +90,7 @@ namespace UnityEngine
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                var copy = (Object)CloneMemberwise(original);
-                return copy;
+                return (Object)CloneMemberwise(original);
             }
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(srcGo, map, live: false);
