@@ -106,7 +106,7 @@ namespace Lanlemex
 
                 List<HexAbstractData> _tmpList = new List<HexAbstractData>();
                 _tmpList.Add(hexData);
-                IrMostChain(hexData, hexDataList, _tmpList, checkedList);
+                collectMostChain(hexData, hexDataList, _tmpList, checkedList);
 
                 if (_tmpList.Count > tmpList.Count)
                 {
@@ -209,7 +209,7 @@ namespace Lanlemex
         /// <summary>
         /// 引数のタイルデータ（n周距離）で連鎖データを求める
         /// </summary>
-        private static void IrMostChain(HexAbstractData parent, List<HexAbstractData> allList, List<HexAbstractData> chainList , List<HexAbstractData> checkedList)
+        private static void collectMostChain(HexAbstractData parent, List<HexAbstractData> allList, List<HexAbstractData> chainList , List<HexAbstractData> checkedList)
         {
             List<Vector2> dirs = getDirections();
             foreach (Vector2 dir in dirs)
@@ -231,7 +231,7 @@ namespace Lanlemex
 
                 chainList.Add(hexData);
                 checkedList.Add(hexData);
-                IrMostChain(hexData, allList, chainList, checkedList);
+                collectMostChain(hexData, allList, chainList, checkedList);
             }
         }
 
@@ -286,7 +286,7 @@ namespace Lanlemex
             List<GameObject> result = new List<GameObject>();
             foreach (var chainBase in chainBaseList)
             {
-                IrChain(result, chainBase, hexObjectList, containBuilding);
+                collectChain(result, chainBase, hexObjectList, containBuilding);
             }
             return result;
         }
@@ -312,7 +312,7 @@ namespace Lanlemex
                 // Only bases that have a develop_id start a chain.
                 if (!string.IsNullOrEmpty(chainBase.GetComponent<Hex>().getHexData().develop_id))
                 {
-                    IrChain(result, chainBase, hexObjectList, true);
+                    collectChain(result, chainBase, hexObjectList, true);
                 }
             }
             return result;
@@ -321,7 +321,7 @@ namespace Lanlemex
         /// <summary>
         /// 連鎖を探る
         /// </summary>
-        private static void IrChain(List<GameObject> chainList, GameObject baseObject, List<GameObject> hexObjectList, bool containBuilding)
+        private static void collectChain(List<GameObject> chainList, GameObject baseObject, List<GameObject> hexObjectList, bool containBuilding)
         {
             List<Vector2> directions = getDirections();
             List<GameObject> aroundObjects = getHexObjectListFromDirections(baseObject, hexObjectList, directions);
@@ -347,7 +347,7 @@ namespace Lanlemex
                     }
 
                     chainList.Add(arround);
-                    IrChain(chainList, arround, hexObjectList, containBuilding);
+                    collectChain(chainList, arround, hexObjectList, containBuilding);
                 }
             }
         }

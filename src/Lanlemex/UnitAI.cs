@@ -248,11 +248,11 @@ namespace Lanlemex
         {
             var list = new List<HexAbstractData>();
             list.Add(hexData);
-            IrChain(baseList, hexData, list);
+            collectChain(baseList, hexData, list);
             return list;
         }
 
-        private static void IrChain(List<HexAbstractData> baseList, HexAbstractData parent,
+        private static void collectChain(List<HexAbstractData> baseList, HexAbstractData parent,
             List<HexAbstractData> chainList)
         {
             var directions = HexLogic.getDirections();
@@ -280,7 +280,7 @@ namespace Lanlemex
 
                 chainList.Add(target);
 
-                IrChain(baseList, target, chainList);
+                collectChain(baseList, target, chainList);
             }
         }
     }
