@@ -414,40 +414,40 @@ namespace Lanlemex
 		{
 			float x_diff = 0f;
 			float y_diff = 0f;
-			float magandom_value = 0f;
+			float spread_value = 0f;
 			// Order is zero-based from callers; after this 1 maps to the first position.
 			order += 1;
 			//multi animation
 			if ( combo == 3 )
 			{
-				magandom_value = 0.5f;
+				spread_value = 0.5f;
 				switch ( order )
 				{
 					case 3:
-						x_diff = magandom_value * -1;
-						y_diff = magandom_value * -1;
+						x_diff = spread_value * -1;
+						y_diff = spread_value * -1;
 						break;
 					case 2:
-						x_diff = magandom_value * 1;
-						y_diff = magandom_value * -1;
+						x_diff = spread_value * 1;
+						y_diff = spread_value * -1;
 						break;
 					case 1:
 						x_diff = 0f;
-						y_diff = magandom_value * 1;
+						y_diff = spread_value * 1;
 						break;
 				}
 			}
 			if ( combo == 2 )
 			{
-				magandom_value = 0.5f;
+				spread_value = 0.5f;
 				switch ( order )
 				{
 					case 2:
-						x_diff = magandom_value * -1;
+						x_diff = spread_value * -1;
 						y_diff = 0f;
 						break;
 					case 1:
-						x_diff = magandom_value * 1;
+						x_diff = spread_value * 1;
 						y_diff = 0f;
 						break;
 				}
