@@ -126,9 +126,9 @@ changeFaze(Faze.LEVELUP);}else{changeFaze(Faze.UNIT);}}if(faze==Faze.UNIT){m.vis
 /// This class only ever reaches UNIT and never returns a next state, so once entered the machine
 /// stays in it.
 /// </summary>
-public void setUnitObject(GameObject o){unitObject=o;changeFaze(Faze.MERGE);}void changeFaze(Faze f){faze=f;_time=0f;}}public class LevelupForceState_:IGameState{enum Faze{LEVELUP,UNIT}
+public void setUnitObject(GameObject o){unitObject=o;changeFaze(Faze.MERGE);}void changeFaze(Faze f){faze=f;_time=0f;}}public class LevelupForceOnceState:IGameState{enum Faze{LEVELUP,UNIT}
 Faze faze;float _time;const float ANIME_TIME=0.5f;List<GameObject>mostChainList;List<GameObject>mostMergedList;
-public LevelupForceState_(){
+public LevelupForceOnceState(){
 }public void enter(GameStateManager m){}public IGameState update(GameStateManager m){
 _time+=Time.deltaTime;if(faze==Faze.LEVELUP&&_time>1f){List<GameObject>hexObjectList=m.mapManager.getHexObjectList();mostMergedList=HexLogic.getMostMergedHexObjectList(hexObjectList);
 m.gaugeManager.levelupForce(mostMergedList);m.unitManager.createUnitObjectForce(mostMergedList);changeFaze(Faze.UNIT);
