@@ -190,11 +190,8 @@ namespace Lanlemex
             var result = new DeckData();
 
             // ToList copies the lists, so changing the clone's deck does not change the original.
-            var s1 = origin.natureTypeList.ToList();
-            var s2 = origin.countList.ToList();
-            
-            result.natureTypeList = s1;
-            result.countList = s2;
+            result.natureTypeList = origin.natureTypeList.ToList();
+            result.countList = origin.countList.ToList();
 
             return result;
         }
