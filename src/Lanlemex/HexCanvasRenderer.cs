@@ -8,7 +8,7 @@ public void render(int amount){
 // From 100 up the label switches to the FugazOne font; dropping below 100 switches back only if
 // FugazOne is the current font.
 labelRenderer.fontSize=getFontSize(amount);labelRenderer.color=getColor(amount);Font asset=null;if(amount>=100){
-asset=(Font)Resources.Load<Font>("Font/FugazOne-Regular");labelRenderer.font=asset;}else if(labelRenderer.font.name=="FugazOne-Regular"){asset=(Font)Resources.Load<Font>("Font/Quicksand-Bold");
+asset=Resources.Load<Font>("Font/FugazOne-Regular");labelRenderer.font=asset;}else if(labelRenderer.font.name=="FugazOne-Regular"){asset=Resources.Load<Font>("Font/Quicksand-Bold");
 labelRenderer.font=asset;}
 render(amount.ToString());}
 public void render(string str){labelRenderer.text=str;}

@@ -66,7 +66,7 @@ namespace Lanlemex
             // A tile at (2, 3) is named "HEX_2_3_".
             GameObject hexObject = new GameObject("HEX_" + hexData.x + "_" + hexData.y + "_");
             hexObject.transform.localScale = Vector2.one;
-            hexObject.transform.position   = HexLogic.toWorldPosition(new Vector2((float)hexData.x, (float)hexData.y));
+            hexObject.transform.position   = HexLogic.toWorldPosition(new Vector2(hexData.x, hexData.y));
             BoxCollider2D boxCollider = hexObject.AddComponent<BoxCollider2D>();
             // The collider is 1.5 units square, since the tile scale is one.
             boxCollider.size = Vector2.one * 1.5f;

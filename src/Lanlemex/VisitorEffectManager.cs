@@ -341,7 +341,7 @@ namespace Lanlemex
 			GameObject _o = this.pooler.getGameObject();
 			if( _o == null )
 			{
-				_o = ( GameObject )GameObject.Instantiate( PrefabFinder.getPrefab( "Prefab/IconAnimation" ) );
+				_o = GameObject.Instantiate( PrefabFinder.getPrefab( "Prefab/IconAnimation" ) );
 				_o.transform.SetParent( this.transform , false );
 			}
 			int level = 1;

@@ -508,7 +508,7 @@ namespace Lanlemex.UnitModule {
 		//ユニットを構成するHex1つ生成
 		private GameObject _createUnitHexObject(HexAbstractData hexData) {
 			GameObject _hex = new GameObject("UNIT_HEX_" + hexData.x + "_" + hexData.y);
-			_hex.transform.position = HexLogic.toWorldPosition(new Vector2((float)hexData.x, (float)hexData.y));
+			_hex.transform.position = HexLogic.toWorldPosition(new Vector2(hexData.x, hexData.y));
 			Hex hex = _hex.AddComponent<Hex>();
 			hex.init(hexData);
 			HexRenderer renderer = _hex.AddComponent<HexRenderer>();
