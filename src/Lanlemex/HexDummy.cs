@@ -26,8 +26,8 @@ labelRenderer.color=_hexCanvasRenderer.color;labelRenderer.font=_hexCanvasRender
 if(! string.IsNullOrEmpty(_hexCanvasRenderer.text)){mergePlus=int.Parse(_hexCanvasRenderer.text)-1;}
 }
 public void alpha(float a){Color c=Color.white;c.a=a;ground.GetComponent<SpriteRenderer>().color=c;cover.GetComponent<SpriteRenderer>().color=c;}
-public void renderCoverSprite(GameObject dummy){Sprite _position=dummy.GetComponent<HexDummy>().cover.GetComponent<SpriteRenderer>().sprite;
-cover.GetComponent<SpriteRenderer>().sprite=_position;}
+public void renderCoverSprite(GameObject dummy){
+cover.GetComponent<SpriteRenderer>().sprite=dummy.GetComponent<HexDummy>().cover.GetComponent<SpriteRenderer>().sprite;}
 public void setLabel(int i){mergePlus=i;
 // The display number is mergePlus+1, so setLabel(0) shows "1", using the same size and colour
 // rules as real hexes.

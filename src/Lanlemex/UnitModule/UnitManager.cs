@@ -50,8 +50,7 @@ namespace Lanlemex.UnitModule {
 					// uses First, so it throws if no CLOSED data is left.
 					UnitData unitData = ManagerBase<DatabaseManager>.i.unitDataList.Where(a => a.status == UnitData.Status.OPENED && a.index == i).FirstOrDefault();
 					if (unitData == null) {
-						UnitData tmp = ManagerBase<DatabaseManager>.i.unitDataList.Where(a => a.status == UnitData.Status.CLOSED && a.develop_id != null).FirstOrDefault();
-						unitData = tmp;
+						unitData = ManagerBase<DatabaseManager>.i.unitDataList.Where(a => a.status == UnitData.Status.CLOSED && a.develop_id != null).FirstOrDefault();
 					}
 					if (unitData == null) {
 						unitData = ManagerBase<DatabaseManager>.i.unitDataList.Where(a => a.status == UnitData.Status.CLOSED).First();
@@ -162,8 +161,7 @@ namespace Lanlemex.UnitModule {
 
 		// マップに配置する
 		public void setUnitToMap(GameObject unitObject) {
-			GameObject unit = unitObject;
-			Unit unitComponent = unit.GetComponent<Unit>();
+			Unit unitComponent = unitObject.GetComponent<Unit>();
 			List<GameObject> unitHexList = unitObject.GetComponent<Unit>().hexObjectList;
 			foreach (GameObject _unitHex in unitHexList) {
 				// Each piece hex snaps to the nearest map cell. Its data is copied at once, while
