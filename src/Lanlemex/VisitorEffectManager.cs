@@ -338,23 +338,23 @@ namespace Lanlemex
 		)
 		{
 			// プレハブを複製
-			GameObject _o = this.pooler.getGameObject();
-			if( _o == null )
+			GameObject iconObject = this.pooler.getGameObject();
+			if( iconObject == null )
 			{
-				_o = GameObject.Instantiate( PrefabFinder.getPrefab( "Prefab/IconAnimation" ) );
-				_o.transform.SetParent( this.transform , false );
+				iconObject = GameObject.Instantiate( PrefabFinder.getPrefab( "Prefab/IconAnimation" ) );
+				iconObject.transform.SetParent( this.transform , false );
 			}
 			int level = 1;
 			// Icon sprite path is built from the material name plus a two-digit level, here always
 			// "01".
 			Sprite sprite = SpriteFinder.getSprite( "Image/Cover/Building/nature_icon_" + MaterialLogic.convertMaterialIdToMaterialName( MaterialLogic.getMateriaMasterIdFromNatureType( targetNatureType ) ) + level.ToString( "00" ) );
 
-			_o.GetComponent<IconAnimationRenderer>().show( amount , combo , sprite );
+			iconObject.GetComponent<IconAnimationRenderer>().show( amount , combo , sprite );
 
-			_o.transform.position = hexObject.transform.position;
-			_o.transform.localScale = Vector2.one;
+			iconObject.transform.position = hexObject.transform.position;
+			iconObject.transform.localScale = Vector2.one;
 
-			Vector2 start_pos = _o.transform.position;
+			Vector2 start_pos = iconObject.transform.position;
 			Vector2 end_pos = worldPosition;
 
 			float iconScale = MaterialLogic.getMaterialIconScale( amount );
@@ -362,15 +362,15 @@ namespace Lanlemex
 			// Icon pops to its amount-based scale, flies to the gauge while shrinking back to 1,
 			// then vanishes before returning to the pool.
 			Sequence sequence = DOTween.Sequence();
-			sequence.Append( _o.transform.DOScale( iconScale , 0.3f ).SetEase( Ease.OutBack ) );
-			sequence.Append( _o.transform.DOMove( end_pos , 0.5f ).SetEase( Ease.InBack ) );
-			sequence.Join( _o.transform.DOScale( Vector2.one , 0.3f ) );
-			sequence.Append( _o.transform.DOScale( Vector2.zero , 0.1f ) );
+			sequence.Append( iconObject.transform.DOScale( iconScale , 0.3f ).SetEase( Ease.OutBack ) );
+			sequence.Append( iconObject.transform.DOMove( end_pos , 0.5f ).SetEase( Ease.InBack ) );
+			sequence.Join( iconObject.transform.DOScale( Vector2.one , 0.3f ) );
+			sequence.Append( iconObject.transform.DOScale( Vector2.zero , 0.1f ) );
 			sequence.OnComplete( () =>
 			 {
-				 _o.GetComponent<IconAnimationRenderer>().hide();
+				 iconObject.GetComponent<IconAnimationRenderer>().hide();
 				 sequence.Kill();
-				 this.pooler.addGameObject( _o );
+				 this.pooler.addGameObject( iconObject );
 			 } );
 		}
 

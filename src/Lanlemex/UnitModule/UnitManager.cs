@@ -104,11 +104,11 @@ namespace Lanlemex.UnitModule {
 			GameObject targetObject = null;
 			// The hex with the highest mergePlus in the chain is the target. When several tie, the
 			// earliest one in the list wins.
-			foreach (GameObject _o in mostChainList) {
+			foreach (GameObject chainHex in mostChainList) {
 				if (targetObject == null) {
-					targetObject = _o;
-				} else if (_o.GetComponent<Hex>().getHexData().mergePlus > targetObject.GetComponent<Hex>().getHexData().mergePlus) {
-					targetObject = _o;
+					targetObject = chainHex;
+				} else if (chainHex.GetComponent<Hex>().getHexData().mergePlus > targetObject.GetComponent<Hex>().getHexData().mergePlus) {
+					targetObject = chainHex;
 				}
 			}
 
@@ -235,12 +235,12 @@ namespace Lanlemex.UnitModule {
 				if (tmpAmount == -1) {
 					tmpAmount = 0;
 				}
-				foreach (GameObject _o in chainHexList) {
+				foreach (GameObject chainHex in chainHexList) {
 					// Hexes of the placed piece itself are skipped. Only other hexes are cleared
 					// and absorbed.
-					if (!hexList.Exists(a => a == _o)) {
-						HexAbstractData hexData = _o.GetComponent<Hex>().getHexData();
-						HexAbstractData _hexData = _o.GetComponent<Hex>().getCloneHexData();
+					if (!hexList.Exists(a => a == chainHex)) {
+						HexAbstractData hexData = chainHex.GetComponent<Hex>().getHexData();
+						HexAbstractData _hexData = chainHex.GetComponent<Hex>().getCloneHexData();
 						DevelopMaster developMaster = MasterManager.developMasterList.Where(a => a.develop_id == hexData.develop_id).FirstOrDefault();
 						if (developMaster != null) {
 							tmpAmount += developMaster.harvest;
@@ -252,11 +252,11 @@ namespace Lanlemex.UnitModule {
 						hexData.develop_id = null;
 						hexData.mergePlus = 0;
 						if (_hexData.develop_id == null) {
-							GameObject dummy = ManagerBase<VisitorEffectManager>.i.createMergeDummy(_o);
+							GameObject dummy = ManagerBase<VisitorEffectManager>.i.createMergeDummy(chainHex);
 							harvestDummies.Add(dummy);
 						}
-						_o.GetComponent<HexRenderer>().render();
-						connectRender(_o);
+						chainHex.GetComponent<HexRenderer>().render();
+						connectRender(chainHex);
 					}
 				}
 				
