@@ -265,7 +265,6 @@ namespace Lanlemex.UnitModule {
 				currentMaster = DevelopLogic.getDevelopMasterFromNatureAmount(natureType, tmpAmount, MasterManager.developMasterList);
 				
 				GameObject hexObject = hexList.Where(a => a.GetComponent<Hex>().getHexData().develop_id != null).First().gameObject;
-				HexAbstractData _hexData2 = hexObject.GetComponent<Hex>().getCloneHexData();
 				// The dummy is copied before the new level is written, so the effect shows the
 				// hex's old look.
 				GameObject targetDummy = ManagerBase<VisitorEffectManager>.i.createMergeDummy(hexObject);
