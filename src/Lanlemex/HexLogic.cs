@@ -86,7 +86,7 @@ namespace Lanlemex
         public static List<GameObject> getMostChainHexObjectList(List<GameObject> hexObjectList)
         {
             List<HexAbstractData> hexDataList = hexObjectList.Select(a => a.GetComponent<Hex>().getHexData()).ToList();
-            List<HexAbstractData> tmpList = new List<HexAbstractData>();
+            List<HexAbstractData> mostChainList = new List<HexAbstractData>();
             List<HexAbstractData> checkedList = new List<HexAbstractData>();
 
             foreach (HexAbstractData hexData in hexDataList)
@@ -104,18 +104,18 @@ namespace Lanlemex
                 }
                 checkedList.Add(hexData);
 
-                List<HexAbstractData> _tmpList = new List<HexAbstractData>();
-                _tmpList.Add(hexData);
-                collectMostChain(hexData, hexDataList, _tmpList, checkedList);
+                List<HexAbstractData> chainList = new List<HexAbstractData>();
+                chainList.Add(hexData);
+                collectMostChain(hexData, hexDataList, chainList, checkedList);
 
-                if (_tmpList.Count > tmpList.Count)
+                if (chainList.Count > mostChainList.Count)
                 {
-                    tmpList = _tmpList;
+                    mostChainList = chainList;
                 }
             }
 
             List<GameObject> result = new List<GameObject>();
-            foreach (HexAbstractData hexData in tmpList)
+            foreach (HexAbstractData hexData in mostChainList)
             {
                 // First throws if no object carries this data. The data came from this same list,
                 // so a match is always found.
