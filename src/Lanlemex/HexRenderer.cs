@@ -107,12 +107,12 @@ namespace Lanlemex {
         var scale = icon_origin_scale;
         coverRenderer.transform.localScale = Vector2.one * scale;
 
-        Sequence seq2 = DOTween.Sequence();
-        seq2.Append(coverRenderer.DOFade(0f, 0.3f));
-        seq2.Append(coverRenderer.transform.DOScale(0f, 1.0f));
-        seq2.Append(coverRenderer.DOFade(1f, 0.2f));
-        seq2.Join(coverRenderer.transform.DOScale(scale, 0.2f));
-        seq2.Join(coverRenderer.transform.DOShakePosition(0.3f, 0.3f, 50, 90f, false, true).SetDelay(0.1f));
+        Sequence coverSeq = DOTween.Sequence();
+        coverSeq.Append(coverRenderer.DOFade(0f, 0.3f));
+        coverSeq.Append(coverRenderer.transform.DOScale(0f, 1.0f));
+        coverSeq.Append(coverRenderer.DOFade(1f, 0.2f));
+        coverSeq.Join(coverRenderer.transform.DOScale(scale, 0.2f));
+        coverSeq.Join(coverRenderer.transform.DOShakePosition(0.3f, 0.3f, 50, 90f, false, true).SetDelay(0.1f));
       }
 
       // 1.05 s roughly covers one pass of the cover sequence (0.3 + 1.0 s before the reappear
