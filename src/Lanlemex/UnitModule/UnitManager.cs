@@ -37,7 +37,7 @@ namespace Lanlemex.UnitModule {
 				// 初回生成時のみ３つ配置。
 				if (!ManagerBase<DatabaseManager>.i.unitDataList.Exists(a => a.canMove == false)
 					&& units.Length == 1) {
-					units = new GameObject[3];
+					units = new GameObject[UnitManager.COUNT];
 				}
 				createUnitDataList();
 			}
