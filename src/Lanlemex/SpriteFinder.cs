@@ -18,17 +18,17 @@ namespace Lanlemex
         }
         public static Sprite getSprite(string path)
         {
-            _Sprite _Sprite = spriteList.FirstOrDefault(a => {return (a.path == path);});
-            if(_Sprite != null)
+            _Sprite _sprite = spriteList.FirstOrDefault(a => {return (a.path == path);});
+            if(_sprite != null)
             {
-                return _Sprite.sprite;
+                return _sprite.sprite;
             }
 
             // リソースからスプライトを取得する
             Sprite sprite = Resources.Load<Sprite>(path);
             // A null load result is cached too, so a missing path is never loaded again.
-            _Sprite = new _Sprite(){path = path, sprite = sprite};
-            spriteList.Add(_Sprite);
+            _sprite = new _Sprite(){path = path, sprite = sprite};
+            spriteList.Add(_sprite);
             return sprite;
         }
     }
