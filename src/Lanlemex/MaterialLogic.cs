@@ -192,9 +192,9 @@ namespace Lanlemex
             int amount = 0;
 
             
-            var playerDataListTeamA = playerDataList.Where(a => a.team_id == team_id).ToList();
+            var playerDataListTeam = playerDataList.Where(a => a.team_id == team_id).ToList();
 
-            foreach (PlayerData playerData in playerDataListTeamA)
+            foreach (PlayerData playerData in playerDataListTeam)
             {
                 int player_id = playerData.player_id;
                 MaterialPlayerData materialPlayerData = materialDataListAll.Where(a => a.player_id == player_id && a.material_master_id == materialMaster.material_master_id).FirstOrDefault();
