@@ -18,12 +18,12 @@ transform.position=origin.transform.position;transform.rotation=origin.transform
 // The child sprites are kept upright even when the copy takes on the origin's rotation.
 ground.transform.rotation=Quaternion.Euler(Vector3.zero);cover.transform.rotation=Quaternion.Euler(Vector3.zero);
 var _groundSprite=origin.GetComponent<HexRenderer>().groundRenderer.sprite;var _coverSprite=origin.GetComponent<HexRenderer>().coverRenderer.sprite;
-var _hexCanvasRenderer=origin.GetComponent<HexRenderer>().hexCanvasRenderer.labelRenderer;ground.GetComponent<SpriteRenderer>().sprite=_groundSprite;
-cover.GetComponent<SpriteRenderer>().sprite=_coverSprite;labelRenderer.text=_hexCanvasRenderer.text;labelRenderer.fontSize=_hexCanvasRenderer.fontSize;
-labelRenderer.color=_hexCanvasRenderer.color;labelRenderer.font=_hexCanvasRenderer.font;
+var _labelRenderer=origin.GetComponent<HexRenderer>().hexCanvasRenderer.labelRenderer;ground.GetComponent<SpriteRenderer>().sprite=_groundSprite;
+cover.GetComponent<SpriteRenderer>().sprite=_coverSprite;labelRenderer.text=_labelRenderer.text;labelRenderer.fontSize=_labelRenderer.fontSize;
+labelRenderer.color=_labelRenderer.color;labelRenderer.font=_labelRenderer.font;
 // The label shows mergePlus+1, so a label "3" gives mergePlus 2; int.Parse throws on text that is
 // not a number.
-if(! string.IsNullOrEmpty(_hexCanvasRenderer.text)){mergePlus=int.Parse(_hexCanvasRenderer.text)-1;}
+if(! string.IsNullOrEmpty(_labelRenderer.text)){mergePlus=int.Parse(_labelRenderer.text)-1;}
 }
 public void alpha(float a){Color c=Color.white;c.a=a;ground.GetComponent<SpriteRenderer>().color=c;cover.GetComponent<SpriteRenderer>().color=c;}
 public void renderCoverSprite(GameObject dummy){
