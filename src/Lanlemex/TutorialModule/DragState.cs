@@ -78,7 +78,7 @@ public class DragState : ITutorialState
                 return;
             }
 
-            if(!targetHexObjectList.Exists(a2 => a2 == near))
+            if(!targetHexObjectList.Exists(targetHex => targetHex == near))
             {
                 isOK = false;
                 return;

@@ -92,7 +92,7 @@ public class RotateState : ITutorialState
                 return;
             }
 
-           if(!targetHexObjectList.Exists(a2 => a2 == near))
+           if(!targetHexObjectList.Exists(targetHex => targetHex == near))
             {
                 isOK = false;
                 return;
