@@ -161,8 +161,7 @@ namespace Lanlemex.TutorialModule {
       // At turn end an active drag is closed out first, and only a rotate step moves on to rest.
       if (ManagerBase<GameStateManager>.i.state is TurnEndState) {
         if (this.state_ is DragState) {
-          var strt = (DragState)this.state_;
-          strt.finish();
+          ((DragState)this.state_).finish();
         }
 
         if (this.state_ is RotateState) {
