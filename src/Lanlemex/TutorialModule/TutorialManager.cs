@@ -27,9 +27,9 @@ namespace Lanlemex.TutorialModule {
     }
 
     void Awake() {
-      var td = new GameObject("RENDER");
-      td.transform.SetParent(transform, false);
-      td.AddComponent<TutorialRendererManager>();
+      var renderObject = new GameObject("RENDER");
+      renderObject.transform.SetParent(transform, false);
+      renderObject.AddComponent<TutorialRendererManager>();
 
       NotificationCenter.DefaultCenter.AddObserver(this, "onChangeGameState");
       NotificationCenter.DefaultCenter.AddObserver(this, "onCombo");
