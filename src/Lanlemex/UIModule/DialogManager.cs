@@ -91,9 +91,7 @@ namespace Lanlemex.UIModule
             uiTransform.GetComponent<UIDialogCanvas>().render(param);
 
             // Throws if no object exists at the canvas path.
-            GameObject gameObject = GameObject.Find(UI_CANVAS_NAME);
-            Transform parentTransform = gameObject.transform;
-            uiTransform.SetParent(parentTransform, false);
+            uiTransform.SetParent(GameObject.Find(UI_CANVAS_NAME).transform, false);
         }
 
 
