@@ -95,7 +95,7 @@ namespace Lanlemex.UIModule {
 		void render() {
 			// index 0 is the video button; each store product then takes the next slot.
 			int index = 0;
-			string md  = string.Empty;
+			string itemText  = string.Empty;
 
 			//動画
 			buttonList[index].gameObject.SetActive(false);
@@ -112,9 +112,9 @@ namespace Lanlemex.UIModule {
 					buttonList[index].gameObject.SetActive(true);
 
 					string str = "+" + gain.ToString() + " Gems";
-					md = StringManager.Instance.get("WATCH_REWARD_VIDEO_BUTTON", str);
+					itemText = StringManager.Instance.get("WATCH_REWARD_VIDEO_BUTTON", str);
 
-					buttonList[index].Find("ItemText").GetComponent<Text>().text = md;
+					buttonList[index].Find("ItemText").GetComponent<Text>().text = itemText;
 					buttonList[index].Find("CaptionText").GetComponent<Text>().text = string.Empty;
 					buttonList[index].Find("PriceText").GetComponent<Text>().text = string.Empty;
 
@@ -143,9 +143,9 @@ namespace Lanlemex.UIModule {
 				if (product.availableToPurchase) {
 					switch (product.definition.id) {
 						case "app.flow.favo.purchase.ads":
-							md = StringManager.Instance.get("WORD_REMOVEADS");
+							itemText = StringManager.Instance.get("WORD_REMOVEADS");
 
-							buttonList[index].Find("ItemText").GetComponent<Text>().text = md;
+							buttonList[index].Find("ItemText").GetComponent<Text>().text = itemText;
 
 							if (is_removed == false) {
 								buttonList[index].Find("CaptionText").GetComponent<Text>().text = StringManager.Instance.get("PURCHASE_REMOVEADS_TEXT01");
