@@ -196,8 +196,7 @@ namespace Lanlemex.UIModule
             // 次の開発マスターとユニットデータ
             int nextLevel = this.getLevel();
             DevelopMaster nextDevelopMaster = DevelopLogic.getDevelopMasterFromLevel(this.targetNatureType, nextLevel, MasterManager.developMasterList);
-            Lanlemex.UnitModule.UnitManager um = FindObjectOfType<Lanlemex.UnitModule.UnitManager>();
-            um.createUnitData(nextDevelopMaster);
+            FindObjectOfType<Lanlemex.UnitModule.UnitManager>().createUnitData(nextDevelopMaster);
             this.developMaster = nextDevelopMaster;
 
             //利用リソース量
@@ -244,8 +243,7 @@ namespace Lanlemex.UIModule
             // 次の開発マスターとユニットデータ
             int nextLevel = this.getLevel();
             DevelopMaster nextDevelopMaster = DevelopLogic.getDevelopMasterFromLevel(this.targetNatureType, nextLevel, MasterManager.developMasterList);
-            Lanlemex.UnitModule.UnitManager um = FindObjectOfType<Lanlemex.UnitModule.UnitManager>();
-            um.createUnitData(nextDevelopMaster);
+            FindObjectOfType<Lanlemex.UnitModule.UnitManager>().createUnitData(nextDevelopMaster);
             this.developMaster = nextDevelopMaster;
 
             //利用リソース量
