@@ -54,9 +54,9 @@ namespace Lanlemex.UIModule {
         [SerializeField] public Transform collectButton;
         [SerializeField] public Transform rewardCollectButton;
 
-        Sequence _seq1;
-        Sequence _seq2;
-        Sequence _seq3;
+        Sequence _giftRibbonSeq;
+        Sequence _giftTopSeq;
+        Sequence _giftUnderSeq;
 
         Param param;
 
@@ -306,9 +306,9 @@ namespace Lanlemex.UIModule {
             closeButton.gameObject.SetActive(false);
 
             // ギフトアニメーションの初期化
-            _seq1.Kill();
-            _seq2.Kill();
-            _seq3.Kill();
+            _giftRibbonSeq.Kill();
+            _giftTopSeq.Kill();
+            _giftUnderSeq.Kill();
 
             gift.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 0), 0);
             giftTop.GetComponent<RectTransform>().DOAnchorPos(_giftTopOriginalPos, 0.0f);
@@ -340,26 +340,26 @@ namespace Lanlemex.UIModule {
             float duration = 0.1f;
 
             // GiftRibon
-            _seq1 = DOTween.Sequence();
-            _seq1.Append(giftRibon.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq1.Append(giftRibon.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq1.SetLoops(-1, LoopType.Restart);
+            _giftRibbonSeq = DOTween.Sequence();
+            _giftRibbonSeq.Append(giftRibon.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftRibbonSeq.Append(giftRibon.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftRibbonSeq.SetLoops(-1, LoopType.Restart);
 
             // giftTop
-            _seq2 = DOTween.Sequence();
-            _seq2.Append(giftTop.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq2.Join(giftTop.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq2.Append(giftTop.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq2.Join(giftTop.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq2.SetLoops(-1, LoopType.Restart);
+            _giftTopSeq = DOTween.Sequence();
+            _giftTopSeq.Append(giftTop.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftTopSeq.Join(giftTop.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftTopSeq.Append(giftTop.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftTopSeq.Join(giftTop.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftTopSeq.SetLoops(-1, LoopType.Restart);
 
             //giftUnder
-            _seq3 = DOTween.Sequence();
-            _seq3.Append(giftUnder.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq3.Join(giftUnder.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq3.Append(giftUnder.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq3.Join(giftUnder.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
-            _seq3.SetLoops(-1, LoopType.Restart);
+            _giftUnderSeq = DOTween.Sequence();
+            _giftUnderSeq.Append(giftUnder.DORotate(new Vector3(0, 0, rotateMax), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftUnderSeq.Join(giftUnder.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftUnderSeq.Append(giftUnder.DORotate(new Vector3(0, 0, rotateMax * -1), duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftUnderSeq.Join(giftUnder.DOLocalMoveY(3, duration).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo));
+            _giftUnderSeq.SetLoops(-1, LoopType.Restart);
         }
     
         /// <summary>
@@ -377,9 +377,9 @@ namespace Lanlemex.UIModule {
 
                 // Paused, not killed, since init kills them on close; killing here as well would
                 // also be fine.
-                _seq1.Pause();
-                _seq2.Pause();
-                _seq3.Pause();
+                _giftRibbonSeq.Pause();
+                _giftTopSeq.Pause();
+                _giftUnderSeq.Pause();
                 
                 gift.gameObject.SetActive(false);
                 bottomSpacerForGift.gameObject.SetActive(false);
