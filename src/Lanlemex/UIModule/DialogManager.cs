@@ -104,7 +104,7 @@ namespace Lanlemex.UIModule
             param.buttonTypes = new BUTTON_TYPE[]{
                     BUTTON_TYPE.OK
             };
-            param.cancel_index = 1;
+            param.cancel_index = CANCEL_INDEX;
             param.callback = (type) =>
             {
                 if(type == BUTTON_TYPE.OK)

@@ -103,7 +103,7 @@ namespace Lanlemex.UIModule
 							DialogManager.BUTTON_TYPE.CANCEL 
 						};
 						// Index 1 is CANCEL in buttonTypes. The restart below runs only on OK.
-						param.cancel_index = 1;
+						param.cancel_index = DialogManager.CANCEL_INDEX;
 						param.callback = (DialogManager.BUTTON_TYPE type) => {
 							if (type == DialogManager.BUTTON_TYPE.OK) {
 								FindObjectOfType<GameManager>().restart ();
