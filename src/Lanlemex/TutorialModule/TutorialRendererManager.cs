@@ -14,7 +14,7 @@ namespace Lanlemex.TutorialModule {
     List<GameObject> dummyGameObjectList = new List<GameObject>();
 
     void Awake() {
-      this.canvas = (GameObject)Instantiate(PrefabFinder.getPrefab("Prefab/UI/TutorialCanvas"));
+      this.canvas = Instantiate(PrefabFinder.getPrefab("Prefab/UI/TutorialCanvas"));
       // Every tutorial panel starts hidden, and show activates one at a time.
       foreach (Transform transform in this.canvas.transform) {
         transform.gameObject.SetActive(false);

@@ -231,13 +231,13 @@ namespace Lanlemex.UIModule
 
     private Transform _createButton()
     {
-      GameObject obj = (GameObject)Instantiate(_button.gameObject);
+      GameObject obj = Instantiate(_button.gameObject);
       return obj.transform;
     }
 
     private Transform _createSpacer()
     {
-      GameObject obj = (GameObject)Instantiate(_spacer.gameObject);
+      GameObject obj = Instantiate(_spacer.gameObject);
       return obj.transform;
     }
 

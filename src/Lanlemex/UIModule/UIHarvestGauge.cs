@@ -379,7 +379,7 @@ namespace Lanlemex.UIModule
                 }
                 if (child == null)
                 {
-                    GameObject instance = (GameObject)GameObject.Instantiate(standbyBuildingList.GetChild(0).gameObject);
+                    GameObject instance = GameObject.Instantiate(standbyBuildingList.GetChild(0).gameObject);
                     child = instance.transform;
                     child.SetParent(standbyBuildingList, false);
                 }
