@@ -93,7 +93,7 @@ namespace Lanlemex.UIModule {
 
                 // Restart waits 0.5 s, the length of the close tween, so the dialog finishes
                 // leaving first.
-                Tack.SingletonMonoBehaviour<GameUtil>.Instance.wait(0.5f, () => {
+                Tack.SingletonMonoBehaviour<GameUtil>.Instance.wait(base_duration, () => {
                     FindObjectOfType<GameManager>().restart();
                 });
                 break;
