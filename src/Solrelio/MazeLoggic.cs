@@ -34,7 +34,7 @@ namespace Solrelio
                 result.Add(item);
             }
 
-            IrAnahori(result);
+            anahori(result);
 
             return result;
         }
@@ -85,7 +85,7 @@ namespace Solrelio
         /// in the first direction that is still unopened, and opens the target and the cell in
         /// between. The recursion depth grows with map size.
         /// </summary>
-        private static void IrAnahori(List<Item> list)
+        private static void anahori(List<Item> list)
         {
             List<Item> rateList =
                 list.Where(
@@ -155,7 +155,7 @@ namespace Solrelio
 
             if (count > 0)
             {
-                IrAnahori(list);
+                anahori(list);
             }
         }
 
