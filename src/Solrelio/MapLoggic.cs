@@ -102,8 +102,8 @@ namespace Solrelio
 
                 // Only maze cells with type 1 (passage) become plain; other cells keep their
                 // current type.
-                bool bk_race = mazeList.Exists(a => (a.x == hexData.x) && (a.y == hexData.y) && (a.type == 1));
-                if (bk_race)
+                bool is_passage = mazeList.Exists(a => (a.x == hexData.x) && (a.y == hexData.y) && (a.type == 1));
+                if (is_passage)
                 {
                     hexData.hex_type = HexType.PLAIN;
                     hexData.hex_detail_id = HexLoggic.makeHexDetailId(hexData);
@@ -390,8 +390,8 @@ namespace Solrelio
             }
 
             //海と森のポップ
-            bool makeSea2 = false;
-            if (makeSea2)
+            bool makeSeaHex = false;
+            if (makeSeaHex)
             {
                 int size = mapPlan.size;
                 for (int i = size; i > size - 1; i--)
