@@ -21,9 +21,9 @@ namespace Solrelio.HexModule {
             HexAbstractData hexData = GetComponent<Hex>().hexData;
             HexDetailData hexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.
                         Where(a => a.hex_detail_id == hexData.hex_detail_id).FirstOrDefault<HexDetailData>();
-            // The cast through object assumes the detail record for a town hex is a HexTownData;
+            // The cast assumes the detail record for a town hex is a HexTownData;
             // any other type throws here.
-            HexTownData townData = (HexTownData)(object)hexDetailData;
+            HexTownData townData = (HexTownData)hexDetailData;
             
             PlayerData playerData = meeple.GetComponent<Meeple>().playerData;
             int player_id = playerData.player_id;
@@ -99,7 +99,7 @@ namespace Solrelio.HexModule {
             HexAbstractData hexData = GetComponent<Hex>().hexData;
             HexDetailData hexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.
                         Where(a => a.hex_detail_id == hexData.hex_detail_id).FirstOrDefault<HexDetailData>();
-            HexTownData townData = (HexTownData)(object)hexDetailData;
+            HexTownData townData = (HexTownData)hexDetailData;
             int owner_player_id = townData.owner_player_id;
 
             var directions = HexLoggic.getDirections();
@@ -109,8 +109,8 @@ namespace Solrelio.HexModule {
             foreach(GameObject o in hexList){
                 HexAbstractData hd = o.GetComponent<Hex>().hexData;
                 if(hd.hex_type == HexType.NATURE){
-                    HexDetailData hhexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.FirstOrDefault<HexDetailData>(a=> a.hex_detail_id == hd.hex_detail_id);
-                    HexNatureData hexNatureData = (HexNatureData)(object)hhexDetailData;
+                    HexDetailData natureDetailData = SolrelioDatabaseManager.i.hexDetailDataList.FirstOrDefault<HexDetailData>(a=> a.hex_detail_id == hd.hex_detail_id);
+                    HexNatureData hexNatureData = (HexNatureData)natureDetailData;
                     // Only raises near_town_level, so a nature tile next to several towns keeps
                     // the highest one.
                     if(townData.town_level > hexNatureData.near_town_level){
@@ -123,8 +123,8 @@ namespace Solrelio.HexModule {
             foreach(GameObject o in hexList){
                 HexAbstractData hd = o.GetComponent<Hex>().hexData;
                 if(hd.hex_type == HexType.NATURE){
-                    HexDetailData hhexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.FirstOrDefault<HexDetailData>(a=> a.hex_detail_id == hd.hex_detail_id);
-                    HexNatureData hexNatureData = (HexNatureData)(object)hhexDetailData;
+                    HexDetailData natureDetailData = SolrelioDatabaseManager.i.hexDetailDataList.FirstOrDefault<HexDetailData>(a=> a.hex_detail_id == hd.hex_detail_id);
+                    HexNatureData hexNatureData = (HexNatureData)natureDetailData;
                     // Keeps each owner in owner_player_ids at most once, however often the town
                     // levels up.
                     bool result = hexNatureData.owner_player_ids.Exists( a => a == owner_player_id);
@@ -134,11 +134,11 @@ namespace Solrelio.HexModule {
                 }
             }
 
-            var directions2 = HexLoggic.getDirections();
-            var hexList2 = HexLoggic.getHexObjectListFromDirections(gameObject, MapManager.i.hexObjectList, directions2);
+            var openDirections = HexLoggic.getDirections();
+            var openList = HexLoggic.getHexObjectListFromDirections(gameObject, MapManager.i.hexObjectList, openDirections);
             // Neighbours are opened after their data is updated, so open sees the new level and
             // owners.
-            hexList2.ForEach(a => {
+            openList.ForEach(a => {
                 a.GetComponent<Hex>().open();
             });
         }
@@ -150,7 +150,7 @@ namespace Solrelio.HexModule {
             HexAbstractData hexData = GetComponent<Hex>().hexData;
             HexDetailData hexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.
                         Where(a => a.hex_detail_id == hexData.hex_detail_id).First<HexDetailData>();
-            HexTownData townData = (HexTownData)(object)hexDetailData;
+            HexTownData townData = (HexTownData)hexDetailData;
             
             PlayerData playerData = meeple.GetComponent<Meeple>().playerData;
             int player_id = playerData.player_id;
@@ -186,7 +186,7 @@ namespace Solrelio.HexModule {
             HexAbstractData hexData = GetComponent<Hex>().hexData;
             HexDetailData hexDetailData = SolrelioDatabaseManager.i.hexDetailDataList.
                         Where(a => a.hex_detail_id == hexData.hex_detail_id).FirstOrDefault<HexDetailData>();
-            HexTownData townData = (HexTownData)(object)hexDetailData;
+            HexTownData townData = (HexTownData)hexDetailData;
             
             PlayerData playerData = meeple.GetComponent<Meeple>().playerData;
             int player_id = playerData.player_id, team_id = playerData.team_id;
