@@ -89,11 +89,11 @@ namespace Solrelio
 
             foreach (Vector2 dir in directions)
             {
-                var _y = hexObjectList.Where(a => a.GetComponent<Solrelio.HexModule.Hex>().hexData.x == baseHexPositionX + (int)dir.x && a.GetComponent<Solrelio.HexModule.Hex>().hexData.y == baseHexPositionY + (int)dir.y).FirstOrDefault();
-                if (_y == null) continue;
-                var detail = _y.GetComponent<Solrelio.HexModule.Hex>().hexData;
+                var hexObject = hexObjectList.Where(a => a.GetComponent<Solrelio.HexModule.Hex>().hexData.x == baseHexPositionX + (int)dir.x && a.GetComponent<Solrelio.HexModule.Hex>().hexData.y == baseHexPositionY + (int)dir.y).FirstOrDefault();
+                if (hexObject == null) continue;
+                var detail = hexObject.GetComponent<Solrelio.HexModule.Hex>().hexData;
 
-                resultHexObject.Add(_y);
+                resultHexObject.Add(hexObject);
 
             }
             return resultHexObject;
@@ -110,8 +110,8 @@ namespace Solrelio
                 return "街";
             }
             else {
-                // The cast is redundant; levels 2 and up read "街 Lv.N".
-                return "街 Lv." + ((int)town_level).ToString();
+                // Levels 2 and up read "街 Lv.N".
+                return "街 Lv." + town_level.ToString();
             }
         }
 
