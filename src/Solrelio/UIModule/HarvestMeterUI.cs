@@ -55,7 +55,7 @@ namespace Solrelio.UIModule{
 		/// reaches the bar.
 		/// </summary>
 		public void setProgress (float val) {
-			current_per = (float)val / (float)100;
+			current_per = val / 100;
 
 			current_per = Mathf.Clamp (current_per, MIN_AMOUNT, MAX_AMOUNT);
 
