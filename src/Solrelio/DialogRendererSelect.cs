@@ -138,7 +138,7 @@ namespace Solrelio
             int teamId = playerData.team_id;
             // Stays true only when every material is held in full; one short material turns the
             // title red.
-            bool flagLackMaterial = true;
+            bool flagEnoughMaterial = true;
             // 必要資材を表示	
             for (int i = 0; developRow.need_material_count_list.Count > i; ++i)
             {
@@ -156,7 +156,7 @@ namespace Solrelio
                 }
                 else
                 {
-                    flagLackMaterial = false;
+                    flagEnoughMaterial = false;
                 }
                 // 色を変えておく	
                 obj.transform.Find("Count").GetComponent<Text>().color = (able) ? Pallete.BLUE : Pallete.RED;
@@ -165,7 +165,7 @@ namespace Solrelio
                 obj.transform.SetParent(NeedMaterialUI);
             }
 
-            row.transform.Find("TitleLabel").GetComponent<Text>().color = (flagLackMaterial) ? Pallete.BLUE : Pallete.RED;
+            row.transform.Find("TitleLabel").GetComponent<Text>().color = (flagEnoughMaterial) ? Pallete.BLUE : Pallete.RED;
             // The template row inside the prefab is removed after cloning so it never shows as a
             // material itself.
             Destroy(NeedMaterialPrefab);
