@@ -13,7 +13,7 @@ namespace Solrelio {
 
         public override void show(DialogParamAbstact p)
         {
-            DialogParamSelect _p = (DialogParamSelect)p;
+            DialogParamSelect selectParam = (DialogParamSelect)p;
             titleLabel.text = p.title;
             messageLabel.text = p.message;
 
@@ -24,13 +24,13 @@ namespace Solrelio {
                 hide();
                 if (p.onClick != null) p.onClick(
                     new DialogCallback() {
-                        index = _p.dialog_rows.Count,
+                        index = selectParam.dialog_rows.Count,
                     }
                 );
             });
-            for (int i = 0; i < _p.dialog_rows.Count; i++)
+            for (int i = 0; i < selectParam.dialog_rows.Count; i++)
             {
-                var rowData = _p.dialog_rows[i];
+                var rowData = selectParam.dialog_rows[i];
                 GameObject row = createRow(rowData);
                 row.transform.SetParent(selectContainer.transform, false);
                 // Copies i so each click handler reports its own row rather than the last loop
