@@ -59,7 +59,7 @@ namespace Solrelio.GameModule
 		public void finishAction(GameObject meeple)
 		{
 			Meeple m = meeple.GetComponent<Meeple>();
-			if (m.__isready || isWaiting)
+			if (m.isReady || isWaiting)
 			{
 				// Meeple.finish has shown the count as if this report had ended an action.
 				m.setActionCount();

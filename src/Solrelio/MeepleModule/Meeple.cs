@@ -16,7 +16,7 @@ namespace Solrelio.MeepleModule {
         Mover mover;
         MapManager mapManager;
 
-        public bool __isready = false;
+        public bool isReady = false;
 
         private void Awake(){
             mapManager = FindObjectOfType<MapManager>();
@@ -41,7 +41,7 @@ namespace Solrelio.MeepleModule {
         /// neighbours.
         /// </summary>
         public void ready(){
-            __isready = true;
+            isReady = true;
             // First throws if no hex matches the player's saved position.
             GameObject hexObject = FindObjectOfType<MapManager>().hexObjectList.Where(a=> {
                 return a.GetComponent<Hex>().hexData.x == playerData.x && a.GetComponent<Hex>().hexData.y == playerData.y;
@@ -79,7 +79,7 @@ namespace Solrelio.MeepleModule {
                 hexObject.GetComponent<Hex>().open(()=>{
                     // Input is blocked during the move; the move itself starts only after the open
                     // animation ends.
-                    __isready = false;
+                    isReady = false;
                     ManagerBase<UtilManager>.i.wait(0.35f, ()=> {
                         ManagerBase<SoundManager>.i.play("foot");
                     });
@@ -111,7 +111,7 @@ namespace Solrelio.MeepleModule {
                             // A road does not end the action: input comes back on and the next
                             // moves are lit.
                             if(hexObject.GetComponent<HexRoad>() != null){
-                                __isready = true;
+                                isReady = true;
                                 light();
                             }
                             if(hexObject.GetComponent<HexPlain>() != null){
@@ -161,7 +161,7 @@ namespace Solrelio.MeepleModule {
         }
 
         void onGesture(NotificationCenter.Notification n){
-            if(__isready){
+            if(isReady){
                 GameObject o = n.data["gameObject"] as GameObject;
                 GestureManager.TYPE type = (GestureManager.TYPE)n.data["type"];
                 
