@@ -32,13 +32,12 @@ namespace Solrelio.MapModule {
             }
             // Closed town tiles get a point marker; these markers are not kept, so nothing here
             // removes them later.
-            var farmList = hexObjectList.Where(a=> a.GetComponent<Hex>().hexData.open_status == HexOpenStatus.CLOSE
+            var closedTownList = hexObjectList.Where(a=> a.GetComponent<Hex>().hexData.open_status == HexOpenStatus.CLOSE
                                                     && a.GetComponent<Hex>().hexData.hex_type == HexType.TOWN)
                                                     .ToList();
-            foreach(GameObject o in farmList){
-                GameObject _o = o;
+            foreach(GameObject o in closedTownList){
                 GameObject gameObject = new GameObject("HEX_FARM_POINT");
-                gameObject.transform.position = _o.transform.position + HexLoggic.getHexSpritePosition();
+                gameObject.transform.position = o.transform.position + HexLoggic.getHexSpritePosition();
                 SpriteRenderer sr = gameObject.AddComponent<SpriteRenderer>();
                 sr.sprite = SpriteFinder.getSprite("Image/Cover/Other/point");
                 sr.sortingLayerName = "OnTheHex";
