@@ -98,17 +98,17 @@ namespace Solrelio.HexModule {
         /// </summary>
         public void collect(GameObject meeple, Action callback) {
             var data = this.gameObject.GetComponent<Hex>().hexData;
-            var gameData = ManagerBase<SolrelioDatabaseManager>.i;
-            HexDetailData detail_data = gameData.hexDetailDataList.Where(a => a.hex_detail_id == data.hex_detail_id).FirstOrDefault();
+            var databaseManager = ManagerBase<SolrelioDatabaseManager>.i;
+            HexDetailData detail_data = databaseManager.hexDetailDataList.Where(a => a.hex_detail_id == data.hex_detail_id).FirstOrDefault();
             HexNatureData nature_data = (HexNatureData)detail_data;
             int player_id = meeple.GetComponent<MeepleModule.Meeple>().playerData.player_id;
-            int days = HarvestLoggic.getDays(gameData.gameData, nature_data);
+            int days = HarvestLoggic.getDays(databaseManager.gameData, nature_data);
             HexHarvestMaster harvest_master = HarvestLoggic.getCanHarvestMaster(SolrelioMasterManager.hexHarvestMasterList, nature_data, days);
             
             // Nothing to harvest yet. The player's last-gained list is cleared so earlier gains
             // are not shown again, and the turn continues.
             if (harvest_master == null) {
-                var lm = gameData.playerLastGetMaterialList.First(a => a.player_id == player_id);
+                var lm = databaseManager.playerLastGetMaterialList.First(a => a.player_id == player_id);
                 lm.materialList = new List<MaterialAmount>();
                 callback();
                 return;
@@ -125,19 +125,19 @@ namespace Solrelio.HexModule {
                     materialIcon = materialMaster;
                 }
                 
-                MaterialPlayerData materialPlayerData = MaterialLoggic.getMaterialPlayerData(player_id, gameData.materialPlayerDataList, materialMaster);
+                MaterialPlayerData materialPlayerData = MaterialLoggic.getMaterialPlayerData(player_id, databaseManager.materialPlayerDataList, materialMaster);
                 materialPlayerData.amount += material_amount.amount;
                 info += materialMaster.material_name + "を" + material_amount.amount.ToString() + "個、";
                 total_material_amount += material_amount.amount;
             }
             
-            var lastGetMaterialList = gameData.playerLastGetMaterialList.First(a => a.player_id == player_id);
+            var lastGetMaterialList = databaseManager.playerLastGetMaterialList.First(a => a.player_id == player_id);
             // This is the harvest master's own list object, so later edits to either list affect
             // the other.
             lastGetMaterialList.materialList = harvest_master.getMaterialList;
             // Recording the current day restarts the count that HarvestLoggic.getDays uses for the
             // next harvest.
-            nature_data.last_harvested_day = gameData.gameData.day;
+            nature_data.last_harvested_day = databaseManager.gameData.day;
 
             GameObject icon = UILoggic.getMaterialHeaderIconObject(materialIcon);
             icon.GetComponent<UIModule.HarvestCountUI>().animationFromHex(this.gameObject, total_material_amount);
