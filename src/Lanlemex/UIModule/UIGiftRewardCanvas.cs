@@ -91,7 +91,7 @@ namespace Lanlemex.UIModule {
                 if (is_moving) break;
                 close ();
 
-                // Restart waits 0.5 s, the length of the close tween, so the dialog finishes
+                // Restart waits base_duration, the length of the close tween, so the dialog finishes
                 // leaving first.
                 Tack.SingletonMonoBehaviour<GameUtil>.Instance.wait(base_duration, () => {
                     FindObjectOfType<GameManager>().restart();
